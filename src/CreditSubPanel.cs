@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sub panel with no behaviour of its own beyond SubPanelBase.
+/// </summary>
+public class CreditSubPanel : SubPanelBase{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own beyond SubPanelBase.
+/// </summary>
+public class FreeGiftSubPanel : SubPanelBase
+{
+}
