@@ -110,7 +110,7 @@ public class InputMgr : ManagerBase<InputMgr>
 				ResultPanel result = SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>();
 				// On results, select only returns to the title from the base sub-panel, so it does
 				// not skip other sub-panels.
-				if (result.GetCurrentSubPanel() == ResultPanel.SubPanelEmum.BaseResult) {
+				if (result.GetCurrentSubPanel() == ResultSubPanelEnum.Main) {
 					SingletonMonoBehaviour<GameMgr>.Instance.OnInitTitle();
 				}
 				break;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyMobile;
 using UnityEngine.UI;
 
 public class PlayerDecideButton : MonoBehaviour

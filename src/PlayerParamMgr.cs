@@ -92,6 +92,7 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		param.maxSpeed = float.Parse(data[2]);
 		param.tiltTorque = float.Parse(data[3]);
 		param.bikeWeight = float.Parse(data[4]);
+		param.purchaseProductID = data[5];
 		return param;
 	}
 
@@ -105,6 +106,7 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		param.handGripTorque = float.Parse(data[3]);
 		param.stabilizerTorque = float.Parse(data[4]);
 		param.playerWeight = float.Parse(data[5]);
+		param.purchaseProductID = data[6];
 		return param;
 	}
 	#endregion

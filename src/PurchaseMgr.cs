@@ -42,7 +42,7 @@ public class PurchaseMgr : ManagerBase<PurchaseMgr>
 	protected override void Start()
 	{
 		Log("started init");
-
+		purchaseManager = new PurchaseManagerPQ(GooglePlayLisenceKey, GooglePlayProductKey, OnSuccessInit, OnFailedInit);
 	}
 
 
@@ -188,7 +188,8 @@ public class PurchaseMgr : ManagerBase<PurchaseMgr>
 
 	public void RestoreProducts()
 	{
-
+		purchaseManager.GetPurchasedProductList(
+			new PurchaseManagerPQ.OnSuccessGetPurchasedList(OnSuccessGetPurchasedList), new PurchaseManagerPQ.OnFailedGetPurchasedList(OnFailedGetPurchasedList));
 	}
 
 	private void Log(string str)

@@ -397,13 +397,13 @@ public class ResultPanel : GUIPanel
     {
         if (ticks > 0)
         {
-            string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_FREE_GIFT_REMAIN);
+            string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_FREE_GIFT_REMAIN);
             string tempStr = string.Format(baseStr, minute.ToString("00"), sec.ToString("00"));
             freeGiftText.text = tempStr;
         }
         else
         {
-            freeGiftText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_FREE_GIFT);
+            freeGiftText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_FREE_GIFT);
         }
         // The button is usable only when no wait time remains.
         freeGiftButton.interactable = ticks <= 0;
@@ -444,12 +444,12 @@ public class ResultPanel : GUIPanel
 
         if (isInte)
         {
-            gatyaText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_SR_GIFT);
+            gatyaText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_SR_GIFT);
         }
         else
         {
             int remain = 1000 - lp;
-            string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_SR_GIFT_REMAIN);
+            string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_SR_GIFT_REMAIN);
             string tempStr = string.Format(baseStr, remain);
             gatyaText.text = tempStr;
         }
@@ -519,6 +519,12 @@ public class ResultPanel : GUIPanel
 
     private void initReviewSubPanel()
     {
+        // Directions wait until a review button resumes them.
+        if (checkShowReview())
+        {
+            PauseResultDirection();
+            OpenSubPanel((int)ResultSubPanelEnum.Review);
+        }
     }
 
     public void OnPressReviewButton(SaveMgr.ReviewState state)

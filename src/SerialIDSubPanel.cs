@@ -83,7 +83,7 @@ public class SerialIDSubPanel : SubPanelBase
 
 	private void UnLockOK()
 	{
-		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.SERIAL_OK),
+		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.SERIAL_OK),
 			() => { CloseSelf(); })
 		;
 		SingletonMonoBehaviour<PlayerMgr>.Instance.SetDriverUnlock( 1 );
@@ -92,12 +92,12 @@ public class SerialIDSubPanel : SubPanelBase
 
 	private void UnLockNG()
 	{
-		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.SERIAL_NG));
+		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.SERIAL_NG));
 	}
 
 	private void CannnotConnect()
 	{
-		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.SERIAL_NOT_CONNECT));
+		ShowDialog(SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.SERIAL_NOT_CONNECT));
 	}
 
 	private void initDialog()

@@ -1,0 +1,6 @@
+public enum DecideButtonState {
+	Unlocked,
+	LockedCanBuy,
+	LockedCannnotBuy,
+	Decided,
+}

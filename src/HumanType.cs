@@ -1,0 +1,3 @@
+public enum HumanType {
+	EADY = 10,
+}

@@ -1,0 +1,7 @@
+public enum InputKey {
+	Left,
+	Right,
+	Up,
+	Down,
+	Drift,
+}

@@ -1,0 +1,5 @@
+public enum PlayerLockState {
+	Unlock,
+	LockCanBuy,
+	LockCannotBuy,
+}

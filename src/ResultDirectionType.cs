@@ -1,0 +1,5 @@
+public enum ResultDirectionType {
+	Gareki,
+	Achieve,
+	BestScore,
+}

@@ -1,0 +1,6 @@
+public enum ResultSubPanelEnum {
+	Main = 0,
+	Gatya = 1,
+	ResultDirection,
+	Review,
+}

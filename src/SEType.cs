@@ -1,0 +1,9 @@
+public enum SEType {
+	Button,
+	TITLE_SWIPE,
+	TITLE_DESIDE,
+	RESULT_BAN,
+	RESULT_BOMB,
+	RESULT_SHURYUU,
+	RESULT_GOGOGO,
+}

@@ -1,0 +1,8 @@
+public enum Sound3DType {
+	NONE,
+	HardHit,
+	WoodHit,
+	BarrelHit,
+	FenceHit,
+	PollHit,
+}

@@ -1,0 +1,6 @@
+public enum WebSettingLoadState {
+	NotRequest = 0,
+	Loading,
+	Complete,
+	Error,
+}

@@ -1,0 +1,18 @@
+// Stands in for iTween's path component: a named list of nodes placed in the scene.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class iTweenPath : MonoBehaviour {
+	public string pathName = "";
+	public List<Vector3> nodes = new List<Vector3>();
+
+	// The nodes of the active path of that name in the scene, or null.
+	public static Vector3[] GetPath(string requestedName) {
+		foreach (iTweenPath path in FindObjectsOfType<iTweenPath>()) {
+			if (path.pathName == requestedName) {
+				return path.nodes.ToArray();
+			}
+		}
+		return null;
+	}
+}

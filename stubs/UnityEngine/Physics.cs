@@ -1,0 +1,218 @@
+// Stand-in for the engine's physics, plain: rigidbodies integrate forces and gravity, static colliders are
+// floors, bounds overlaps send collision messages, joints carry their body and break past breakForce.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+
+	public partial class Rigidbody : Component {
+		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+		public bool useGravity = true, isKinematic, detectCollisions = true;
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public RigidbodyConstraints constraints;
+		public RigidbodyInterpolation interpolation;
+		public CollisionDetectionMode collisionDetectionMode;
+		[NonSerialized] internal Vector3 force, torque;
+		[NonSerialized] internal Vector3? moveTo;
+		public Vector3 position { get => transform.position; set => transform.position = value; }
+		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) {
+			switch (mode) {
+				case ForceMode.Force: force += f / mass; break;
+				case ForceMode.Acceleration: force += f; break;
+				case ForceMode.Impulse: velocity += f / mass; break;
+				case ForceMode.VelocityChange: velocity += f; break;
+			}
+		}
+		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * f, mode);
+		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) {
+			switch (mode) {
+				case ForceMode.Force: torque += t / mass; break;
+				case ForceMode.Acceleration: torque += t; break;
+				case ForceMode.Impulse: angularVelocity += t / mass; break;
+				case ForceMode.VelocityChange: angularVelocity += t; break;
+			}
+		}
+		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * t, mode);
+		public void MovePosition(Vector3 p) => moveTo = p;
+		public void MoveRotation(Quaternion q) => transform.rotation = q;
+		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+		public void WakeUp() { }
+		public bool IsSleeping() => velocity.sqrMagnitude < 1e-6f;
+		internal IEnumerable<Collider> Colliders => gameObject.GetComponentsInChildren<Collider>().Where(c => c.attachedRigidbody == this);
+	}
+
+	public partial class Collider : Component {
+		public bool enabled = true, isTrigger;
+		public PhysicMaterial material, sharedMaterial;
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+		public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
+		// The axis-aligned box of a local box after rotation and scale.
+		protected Bounds WorldBox(Vector3 center, Vector3 size) {
+			Vector3 e = Vector3.Scale(size * 0.5f, transform.lossyScale);
+			Vector3 ax = transform.rotation * new Vector3(e.x, 0, 0), ay = transform.rotation * new Vector3(0, e.y, 0), az = transform.rotation * new Vector3(0, 0, e.z);
+			Vector3 ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+			return new Bounds(transform.TransformPoint(center), ext * 2);
+		}
+	}
+	public partial class BoxCollider : Collider {
+		public Vector3 center, size = Vector3.one;
+		public override Bounds bounds => WorldBox(center, size);
+	}
+	public partial class SphereCollider : Collider {
+		public Vector3 center; public float radius = 0.5f;
+		public override Bounds bounds { get { Vector3 s = transform.lossyScale; float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); return new Bounds(transform.TransformPoint(center), Vector3.one * r * 2); } }
+	}
+	public partial class CapsuleCollider : Collider {
+		public Vector3 center; public float radius = 0.5f, height = 2; public int direction = 1;
+		public override Bounds bounds { get { Vector3 size = Vector3.one * radius * 2; size[direction] = Math.Max(height, radius * 2); return WorldBox(center, size); } }
+	}
+	public partial class MeshCollider : Collider { public bool convex; }
+	public partial class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
+
+	public partial struct ContactPoint {
+		public Vector3 point, normal;
+		public Collider thisCollider, otherCollider;
+	}
+
+	public partial class Collision {
+		public Collider collider;
+		public Rigidbody rigidbody => collider.attachedRigidbody;
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+		public Vector3 relativeVelocity, impulse;
+		public ContactPoint[] contacts;
+	}
+
+	public partial class Joint : Component {
+		[NonSerialized] Rigidbody connected;
+		[NonSerialized] internal bool captured;
+		[NonSerialized] Vector3 relPos; [NonSerialized] Quaternion relRot;
+		public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
+		public Vector3 anchor, connectedAnchor, axis = Vector3.right;
+		public bool enableCollision, autoConfigureConnectedAnchor = true;
+		public Rigidbody connectedBody { get => connected; set { connected = value; captured = false; } }
+		public Vector3 currentForce { get; private set; }
+
+		// Keeps the body where it was against the connected body, unless that takes more than breakForce.
+		internal void Carry(float dt) {
+			Rigidbody self = GetComponent<Rigidbody>();
+			if (connected == null || self == null || self.isKinematic) return;
+			if (!captured) {
+				relPos = Quaternion.Inverse(connected.rotation) * (self.position - connected.position);
+				relRot = Quaternion.Inverse(connected.rotation) * self.rotation;
+				captured = true;
+				return;
+			}
+			Vector3 target = connected.position + connected.rotation * relPos;
+			currentForce = (target - self.position) * self.mass / (dt * dt);
+			if (currentForce.magnitude > breakForce) {
+				gameObject.SendMessage("OnJointBreak", currentForce.magnitude, SendMessageOptions.DontRequireReceiver);
+				Destroy(this);
+				connected = null;
+				return;
+			}
+			self.position = target;
+			self.rotation = connected.rotation * relRot;
+			self.velocity = connected.velocity;
+			self.angularVelocity = connected.angularVelocity;
+		}
+	}
+	public partial class FixedJoint : Joint { }
+	public partial struct JointSpring { public float spring, damper, targetPosition; }
+	public partial struct JointLimits { public float min, max; }
+	public partial class HingeJoint : Joint { public bool useSpring, useLimits, useMotor; public JointSpring spring; public JointLimits limits; }
+
+	public static partial class Physics {
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public const int DefaultRaycastLayers = ~4;
+		public const int AllLayers = -1;
+		public static float GroundFriction = 0.3f;
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static void Reset() { touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+
+		static IEnumerable<Collider> ActiveColliders => Host.ActiveObjects(typeof(Collider)).Cast<Collider>().Where(c => c.enabled);
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
+			ActiveColliders.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).magnitude <= radius).ToArray();
+
+		internal static void Step(float dt) {
+			var bodies = Host.ActiveObjects(typeof(Rigidbody)).Cast<Rigidbody>().ToList();
+			var statics = ActiveColliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+			foreach (Rigidbody b in bodies) {
+				if (b.isKinematic) {
+					if (b.moveTo.HasValue) b.position = b.moveTo.Value;
+				} else {
+					b.velocity += ((b.useGravity ? gravity : Vector3.zero) + b.force) * dt;
+					b.velocity /= 1 + b.drag * dt;
+					b.angularVelocity = Vector3.ClampMagnitude((b.angularVelocity + b.torque * dt) / (1 + b.angularDrag * dt), b.maxAngularVelocity);
+					if (b.constraints == RigidbodyConstraints.FreezeRotation || b.constraints == RigidbodyConstraints.FreezeAll) b.angularVelocity = Vector3.zero;
+					b.position += b.velocity * dt;
+					float w = b.angularVelocity.magnitude;
+					if (w > 1e-6f) b.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, b.angularVelocity) * b.rotation;
+					RestOnFloors(b, statics, dt);
+				}
+				b.force = b.torque = Vector3.zero; b.moveTo = null;
+			}
+			foreach (Joint j in Host.ActiveObjects(typeof(Joint)).Cast<Joint>().ToList()) j.Carry(dt);
+			SendCollisions();
+		}
+
+		// A body whose collider sinks into the top of a static collider is lifted onto it, stops falling and
+		// feels ground friction.
+		static void RestOnFloors(Rigidbody b, List<Collider> statics, float dt) {
+			foreach (Collider c in b.Colliders.Where(c => c.enabled && !c.isTrigger).ToList()) {
+				Bounds cb = c.bounds;
+				foreach (Collider s in statics) {
+					Bounds sb = s.bounds;
+					if (!cb.Intersects(sb) || cb.center.y < sb.max.y) continue;
+					b.position += new Vector3(0, sb.max.y - cb.min.y, 0);
+					cb = c.bounds;
+					if (b.velocity.y < 0) b.velocity = new Vector3(b.velocity.x, 0, b.velocity.z);
+					Vector3 flat = new Vector3(b.velocity.x, 0, b.velocity.z);
+					b.velocity = Vector3.MoveTowards(flat, Vector3.zero, GroundFriction * -gravity.y * dt) + new Vector3(0, b.velocity.y, 0);
+				}
+			}
+		}
+
+		static void SendCollisions() {
+			var all = ActiveColliders.Where(c => !c.isTrigger).ToList();
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+				for (int k = i + 1; k < all.Count; k++) {
+					Collider a = all[i], b = all[k];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if ((ra == null && rb == null) || ra == rb) continue;
+					Bounds ba = a.bounds; ba.extents += Vector3.one * 0.01f;
+					if (ba.Intersects(b.bounds)) now.Add((a, b));
+				}
+			foreach (var p in now) Send(p, touching.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter");
+			foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (p.Item1 && p.Item2) Send(p, "OnCollisionExit");
+			touching = now;
+		}
+
+		static void Send((Collider a, Collider b) p, string message) {
+			SendTo(p.a, p.b, message);
+			SendTo(p.b, p.a, message);
+		}
+
+		static void SendTo(Collider self, Collider other, string message) {
+			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
+			Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
+			var c = new Collision {
+				collider = other,
+				relativeVelocity = (rs ? rs.velocity : Vector3.zero) - (ro ? ro.velocity : Vector3.zero),
+				contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self, otherCollider = other } },
+			};
+			c.impulse = c.relativeVelocity * (rs ? rs.mass : 1);
+			self.gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
+			if (rs && rs.gameObject != self.gameObject) rs.gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Each test starts the game as the README's start does: a new world with its own save folder, the
+/// scene built and a first frame run; typed commands go through the start's own reader.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+	protected readonly string save = Path.Combine(Path.GetTempPath(), "bike-test-" + Guid.NewGuid().ToString("N"));
+
+	protected SceneTest()
+	{
+		PurchaseManagerPQ.paidProducts.Clear();
+		Start();
+	}
+
+	/// <summary>Starts the program again on the same save folder.</summary>
+	protected void Start()
+	{
+		Host.Reset(save);
+		Scene.Build(DataDir);
+		Host.Frame();
+		Host.Errors.Clear();
+	}
+
+	protected static string DataDir {
+		get {
+			for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.slnx"))) return Path.Combine(d.FullName, "data");
+			throw new DirectoryNotFoundException("data");
+		}
+	}
+
+	protected static void Do(params string[] lines)
+	{
+		foreach (string line in lines) Program.Command(line);
+	}
+
+	protected static T Mgr<T>() where T : SingletonMonoBehaviour<T> => SingletonMonoBehaviour<T>.Instance;
+	protected static T Panel<T>() where T : GUIPanel => Mgr<GUIManagerEx>().GetPanel<T>();
+
+	public void Dispose()
+	{
+		if (Directory.Exists(save)) Directory.Delete(save, true);
+	}
+}
