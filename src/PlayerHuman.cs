@@ -130,8 +130,8 @@ public class PlayerHuman : MonoBehaviour {
 	}
 
 	private void initBombJumpData() {
-		// Set into the future so no launch is armed at start.
-		lastBombTime = Time.time + BombJumpAllowTime;
+		// Set into the past so no launch is armed at start.
+		lastBombTime = Time.time - BombJumpAllowTime;
 		isJump = false;
 		currentBombType = BombType.NONE;
 	}
@@ -162,8 +162,8 @@ public class PlayerHuman : MonoBehaviour {
 	private void onEndJump() {
 		float distance = Vector3.Distance(bombJumpStartPos, rigid.transform.position);
 
-		// Pushes the time forward, which disarms the explosion so one blast scores once.
-		lastBombTime = Time.time + BombJumpAllowTime;
+		// Pushes the time back, which disarms the explosion so one blast scores once.
+		lastBombTime = Time.time - BombJumpAllowTime;
 
 		Debug.Log ("bomb jumped " + distance);
 

@@ -14,19 +14,20 @@ namespace UnityEngine {
 	}
 
 	public partial class WWW : CustomYieldInstruction, IDisposable {
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<(string text, string error)> task;
 		public readonly string url;
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form) {
 			this.url = url;
 			Uri uri = new Uri(url);
-			bool proxied = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY"));
-			if (!uri.IsLoopback && !proxied) { task = Task.FromResult<(string, string)>((null, "Cannot resolve destination host")); return; }
-			task = Send(uri, form);
+			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+			if (!uri.IsLoopback && string.IsNullOrEmpty(proxy)) { task = Task.FromResult<(string, string)>((null, "Cannot resolve destination host")); return; }
+			task = Send(uri, form, proxy);
 		}
-		static async Task<(string, string)> Send(Uri uri, WWWForm form) {
+		// The proxy setting is read at each request, as a player started with it would see it.
+		static async Task<(string, string)> Send(Uri uri, WWWForm form, string proxy) {
 			try {
+				using var client = new HttpClient(new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy), Proxy = string.IsNullOrEmpty(proxy) ? null : new System.Net.WebProxy(proxy) }) { Timeout = TimeSpan.FromSeconds(30) };
 				HttpResponseMessage r = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
 				string body = await r.Content.ReadAsStringAsync();
 				return r.IsSuccessStatusCode ? (body, null) : (body, (int)r.StatusCode + " " + r.ReasonPhrase);
