@@ -99,6 +99,9 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 		// EndInGame needs a live player, so deletePlayer runs later on result end or retry.
 		currentPlayer.OnEndInGame();
 		initGiveUP();
+		// A retry during the intro ends the intro here, with its prefab.
+		isOpeningPlaying = false;
+		if (currentOpening) Destroy(currentOpening.gameObject);
 	}
 
 	/// <summary>

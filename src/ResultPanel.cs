@@ -190,6 +190,8 @@ public class ResultPanel : GUIPanel
         if (addPoint == 0)
         {
             lovePointText.SetNumber(lovePoint);
+            // Drops the flush still due from a stopped count-up, which would show its old total.
+            flushedLovePointText = true;
         }
         else
         {
@@ -297,7 +299,7 @@ public class ResultPanel : GUIPanel
         SubPanelBase subp = subPanels[index];
 
         // Records the last opened panel only; closing does not reset it, except in
-        // CloseResultDirection.
+        // CloseResultDirection and OnPressReviewButton.
         latestOpenSubPanel = (ResultSubPanelEnum)index;
         subp.OnOpen();
     }
@@ -545,6 +547,8 @@ public class ResultPanel : GUIPanel
         // Releases the pause held for the review prompt so queued directions can continue.
         ResumeResultDirection();
         CloseSubPanel((int)ResultSubPanelEnum.Review);
+        // Back on the main page, so Return leads to the title when no direction follows.
+        latestOpenSubPanel = ResultSubPanelEnum.Main;
     }
 
 

@@ -133,7 +133,7 @@ namespace UnityEngine {
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = ~4;
 		public const int AllLayers = -1;
-		public static float GroundFriction = 0.3f;
+		public static float GroundFriction = 0.3f, Inertia = 0.1f;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		internal static void Reset() { touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
@@ -152,11 +152,12 @@ namespace UnityEngine {
 					b.velocity += ((b.useGravity ? gravity : Vector3.zero) + b.force) * dt;
 					b.velocity /= 1 + b.drag * dt;
 					b.angularVelocity = Vector3.ClampMagnitude((b.angularVelocity + b.torque * dt) / (1 + b.angularDrag * dt), b.maxAngularVelocity);
+					RestOnFloors(b, statics, dt, false);
 					if (b.constraints == RigidbodyConstraints.FreezeRotation || b.constraints == RigidbodyConstraints.FreezeAll) b.angularVelocity = Vector3.zero;
 					b.position += b.velocity * dt;
 					float w = b.angularVelocity.magnitude;
 					if (w > 1e-6f) b.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, b.angularVelocity) * b.rotation;
-					RestOnFloors(b, statics, dt);
+					RestOnFloors(b, statics, dt, true);
 				}
 				b.force = b.torque = Vector3.zero; b.moveTo = null;
 			}
@@ -164,20 +165,41 @@ namespace UnityEngine {
 			SendCollisions();
 		}
 
-		// A body whose collider sinks into the top of a static collider is lifted onto it, stops falling and
-		// feels ground friction.
-		static void RestOnFloors(Rigidbody b, List<Collider> statics, float dt) {
-			foreach (Collider c in b.Colliders.Where(c => c.enabled && !c.isTrigger).ToList()) {
-				Bounds cb = c.bounds;
+		// A collider on (or just above) the top of a static collider stands on it. Before the move the floor
+		// stops the collider's lowest point from going into it, by an impulse there that also stops the body
+		// turning into the floor (Inertia: turning inertia per mass; the impulses of all contacts are settled
+		// together in a few rounds), and gives ground friction; after the move a collider that sank is lifted.
+		static void RestOnFloors(Rigidbody b, List<Collider> statics, float dt, bool lift) {
+			var contacts = new List<(Collider c, float top)>();
+			foreach (Collider c in b.Colliders.Where(c => c.enabled && !c.isTrigger).ToList())
 				foreach (Collider s in statics) {
-					Bounds sb = s.bounds;
-					if (!cb.Intersects(sb) || cb.center.y < sb.max.y) continue;
-					b.position += new Vector3(0, sb.max.y - cb.min.y, 0);
-					cb = c.bounds;
-					if (b.velocity.y < 0) b.velocity = new Vector3(b.velocity.x, 0, b.velocity.z);
-					Vector3 flat = new Vector3(b.velocity.x, 0, b.velocity.z);
-					b.velocity = Vector3.MoveTowards(flat, Vector3.zero, GroundFriction * -gravity.y * dt) + new Vector3(0, b.velocity.y, 0);
+					Bounds cb = c.bounds, sb = s.bounds;
+					sb.extents += Vector3.one * 0.05f;
+					if (cb.Intersects(sb) && cb.center.y >= s.bounds.max.y) contacts.Add((c, s.bounds.max.y));
 				}
+			foreach (var (c, top) in contacts)
+				if (lift && c.bounds.min.y < top) b.position += new Vector3(0, top - c.bounds.min.y, 0);
+			if (lift) return;
+			for (int round = 0; round < 8; round++)
+				foreach (var (c, top) in contacts) {
+					Bounds cb = c.bounds;
+					Vector3 r = new Vector3(cb.center.x, cb.min.y, cb.center.z) - b.position, arm = Vector3.Cross(r, Vector3.up);
+					float down = (b.velocity + Vector3.Cross(b.angularVelocity, r)).y + (cb.min.y - top) / dt;
+					if (down >= 0) continue;
+					float j = -down / (1 + arm.sqrMagnitude / Inertia);
+					b.velocity += Vector3.up * j;
+					b.angularVelocity += arm * (j / Inertia);
+				}
+			float friction = GroundFriction * -gravity.y * dt;
+			foreach (var (c, top) in contacts) {
+				// A tumble (a turn not about the vertical) that drags the contact point along the floor is braked too.
+				Bounds cb = c.bounds;
+				Vector3 r = new Vector3(cb.center.x, cb.min.y, cb.center.z) - b.position;
+				Vector3 drag = Vector3.Cross(b.angularVelocity - Vector3.up * b.angularVelocity.y, r);
+				drag.y = 0;
+				if (drag.magnitude > 1e-4f) b.angularVelocity -= Vector3.Cross(r, drag) * (Math.Min(1, friction / drag.magnitude) / r.sqrMagnitude);
+				Vector3 flat = new Vector3(b.velocity.x, 0, b.velocity.z);
+				b.velocity = Vector3.MoveTowards(flat, Vector3.zero, friction) + new Vector3(0, b.velocity.y, 0);
 			}
 		}
 

@@ -16,6 +16,7 @@ namespace UnityEngine {
 	public partial class WWW : CustomYieldInstruction, IDisposable {
 		readonly Task<(string text, string error)> task;
 		public readonly string url;
+		readonly int madeInFrame = Time.frameCount;
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form) {
 			this.url = url;
@@ -34,8 +35,9 @@ namespace UnityEngine {
 			}
 			catch (Exception e) { return (null, e.GetBaseException().Message); }
 		}
-		// The frames run faster than the clock: a poll waits a little for the answer, so it comes on the first.
-		public bool isDone => task.Wait(TimeSpan.FromSeconds(5));
+		// As in the engine, no answer comes in the frame of the request. The frames run faster than the clock:
+		// a poll waits a little for the answer, so it comes on the first poll after that frame.
+		public bool isDone => Time.frameCount > madeInFrame && task.Wait(TimeSpan.FromSeconds(5));
 		public string error => isDone ? task.Result.error : null;
 		public string text => isDone ? task.Result.text ?? "" : "";
 		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
