@@ -117,12 +117,12 @@ public static class Program
 		Host.Run(0.5f);
 	}
 
-	// Calls a method of the first component of that type, shown ones first: call TYPE METHOD [ARGS...]
+	// Calls a public method of the first component of that type, shown ones first: call TYPE METHOD [ARGS...]
 	static void Call(string[] w)
 	{
 		Component c = All().OrderBy(g => !g.activeInHierarchy).Select(g => g.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == w[1]))
 			.FirstOrDefault(x => x != null);
-		MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+		MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.FirstOrDefault(x => x.Name == w[2] && x.GetParameters().Length == w.Length - 3);
 		if (m == null) { Console.WriteLine("no " + w[1] + "." + w[2]); return; }
 		object[] a = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, w[3 + i], true)

@@ -227,7 +227,7 @@ public class ResultTests : SceneTest
 	[Fact]
 	public void ReviewPromptOnFifthPlayHoldsTheDirections()
 	{
-		Do("call SaveMgr SavePlayCount 4");
+		PlayCount(4);
 		RunToResults();
 		Assert.True(Sub(ResultSubPanelEnum.Review).IsOpen);
 		// An interstitial shown as well holds the directions until it closes too.
@@ -251,7 +251,7 @@ public class ResultTests : SceneTest
 	public void ReviewLaterWithNothingQueuedLeavesTheMainPage()
 	{
 		Restart(s => { s.SaveBestScore(10000); s.SaveAchieveData(AchieveType.JUMP_CNT.ToString(), 5); });
-		Do("call SaveMgr SavePlayCount 14");
+		PlayCount(14);
 		RunToResults();
 		Do("click Later");
 		Assert.Equal(SaveMgr.ReviewState.AskLater, Mgr<SaveMgr>().LoadReviewState());
@@ -259,13 +259,15 @@ public class ResultTests : SceneTest
 		Assert.Equal(GameState.Title, Mgr<GameMgr>().state);
 	}
 
+	static void PlayCount(int count) => typeof(SaveMgr).GetMethod("SavePlayCount", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Mgr<SaveMgr>(), new object[] { count });
+
 	[Fact]
 	public void ReviewPromptRule()
 	{
 		MethodInfo check = typeof(ResultPanel).GetMethod("checkShowReview", BindingFlags.Instance | BindingFlags.NonPublic);
 		Func<SaveMgr.ReviewState, int, bool> shows = (state, count) => {
 			Mgr<SaveMgr>().SaveReviewState(state);
-			Do("call SaveMgr SavePlayCount " + count);
+			PlayCount(count);
 			return (bool)check.Invoke(Result, null);
 		};
 		Assert.False(shows(SaveMgr.ReviewState.None, 4));
