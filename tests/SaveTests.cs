@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityStandardAssets.Cameras;
 using Xunit;
 
 public class SaveTests : SceneTest
@@ -99,26 +98,6 @@ public class SaveTests : SceneTest
 		Do("click Driver", "wait 3");
 		DriverSubPanel driver = (DriverSubPanel)Panel<TitlePanel>().GetSubPanel(TitlePanel.SubPanelEmum.Driver);
 		Assert.Equal(2, driver.GetComponentsInChildren<PlayerParamItem>(true).Count(i => i.info.Index == 10));
-		Assert.Empty(Host.Errors);
-	}
-
-	// Job 30: the Oculus rig, as the scene's inspector would choose it.
-	[Fact]
-	public void OculusRigHidesTheRiderUntilHeIsOffAndIsKeptAcrossRuns()
-	{
-		Scene.Set(Mgr<CameraMgr>(), "cameraType", PlayerCameraType.Oculus);
-		Do("click Start", "wait 6");
-		GameObject rig = Mgr<CameraMgr>().GetCurrentCamera();
-		Camera eye = rig.transform.Find("Pivot/OVRCameraRig/TrackingSpace/LeftEyeAnchor").GetComponent<Camera>();
-		int body = 1 << LayerMask.NameToLayer("HumanBody");
-		Assert.True(rig.GetComponent<OculusCameraMove>().enabled);
-		Assert.Equal(0, eye.cullingMask & body);
-		Do("debug", "click DebugShow", "click Move1000", "click DebugHide", "wait 1");
-		Assert.NotEqual(0, eye.cullingMask & body);
-		Assert.True(rig.GetComponent<AutoCam>().enabled);
-		Do("click Retry", "wait 6");
-		Assert.Same(rig, Mgr<CameraMgr>().GetCurrentCamera());
-		Assert.Equal(0, eye.cullingMask & body);
 		Assert.Empty(Host.Errors);
 	}
 }

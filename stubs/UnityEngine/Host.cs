@@ -152,7 +152,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Reparented(GameObject g) { }
 
 		internal static void QueueDestroy(Object o, float t) => destroyQueue.Add((o, Time.time + t));
 

@@ -33,7 +33,6 @@ namespace UnityEngine {
 			parentT?.children.Remove(this);
 			parentT = p;
 			p?.children.Add(this);
-			Host.Reparented(go);
 			if (worldPositionStays) {
 				position = pos; rotation = rot;
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
