@@ -99,7 +99,7 @@ public static class Program
 		List<Button> found = All().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name.Equals(name, StringComparison.OrdinalIgnoreCase)).ToList();
 		Button button = found.FirstOrDefault(b => b.isActiveAndEnabled && b.interactable);
 		if (button != null) {
-			button.Press();
+			Host.Tap(() => button.Press());
 			Host.Frame();
 		}
 		else if (found.Count == 0) Console.WriteLine("no button " + name);

@@ -158,7 +158,7 @@ public class ResultTests : SceneTest
 		Assert.Equal((before + 100).ToString(), Number("LovePoint"));
 		Assert.False(se.isPlaying);
 
-		Do("call ScoreMgr OnRewardLovePoint 100", "wait 0.5", "click ShareVideo");
+		Do("call ScoreMgr OnRewardLovePoint 100", "wait 0.5", "click ShareVideo", "wait 0.1");
 		Assert.Equal((before + 200).ToString(), Number("LovePoint"));
 		Assert.False(se.isPlaying);
 		Assert.Equal(0, particles.childCount);

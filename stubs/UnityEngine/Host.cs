@@ -28,7 +28,7 @@ namespace UnityEngine {
 		/// <summary>A new, empty world; the save folder becomes Application.persistentDataPath.</summary>
 		public static void Reset(string persistentDataPath) {
 			foreach (GameObject g in objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
+			objects.Clear(); taps.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
 			Time.Reset(); fixedAccumulator = 0; QuitRequested = false;
 			Physics.Reset();
 			Random.InitState(1);
@@ -41,6 +41,9 @@ namespace UnityEngine {
 		/// <summary>Gives a user layer (8..31) its name, as the project's tag manager does.</summary>
 		public static void SetLayerName(int layer, string name) => layers[layer] = name;
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
+		static List<Action> taps = new List<Action>();
+		/// <summary>A tap on the UI: the event system hands it on in the next frame's Update, as the engine's does.</summary>
+		public static void Tap(Action a) => taps.Add(a);
 		public static IEnumerable<GameObject> Roots => objects.Where(g => !g.destroyed && g.transform.parent == null);
 
 		public static void Run(float seconds) { for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / FrameTime)); i < n; i++) Frame(); }
@@ -62,6 +65,7 @@ namespace UnityEngine {
 			}
 			RunStarts();
 			phase = 0;
+			foreach (Action a in taps.ToList()) { taps.Remove(a); Call(() => { a(); return null; }); }
 			ForEachBehaviour(b => Send(b, "Update"));
 			ResumeCoroutines(c => c.Ready());
 			foreach (Invocation i in invokes.Where(i => Time.time >= i.at).ToList()) {
@@ -78,14 +82,15 @@ namespace UnityEngine {
 		}
 
 		static void RunStarts() {
-			ForEachBehaviour(b => { if (!b.started) { b.started = true; Send(b, "Start"); } });
+			ForEachBehaviour(b => { if (!b.started) { b.started = true; Send(b, "Start"); } }, false);
 		}
 
-		static void ForEachBehaviour(Action<MonoBehaviour> a) {
+		// The frame's messages go to started behaviours only: Start comes before a script's first update.
+		static void ForEachBehaviour(Action<MonoBehaviour> a, bool startedOnly = true) {
 			foreach (GameObject g in objects.ToList()) {
 				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components.ToList())
-					if (c is MonoBehaviour b && !b.destroyed && b.enabled && b.awakened && g.activeInHierarchy) a(b);
+					if (c is MonoBehaviour b && !b.destroyed && b.enabled && b.awakened && (b.started || !startedOnly) && g.activeInHierarchy) a(b);
 			}
 		}
 
