@@ -12,6 +12,9 @@ public abstract class SceneTest : IDisposable
 
 	protected SceneTest()
 	{
+		// The game asks a fixed address: no proxy of the machine's may carry that out of it.
+		Environment.SetEnvironmentVariable("http_proxy", null);
+		Environment.SetEnvironmentVariable("HTTP_PROXY", null);
 		PurchaseManagerPQ.paidProducts.Clear();
 		Start();
 	}
