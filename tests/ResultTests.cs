@@ -20,9 +20,7 @@ public class ResultTests : SceneTest
 	{
 		Do("click Start", "wait 6");
 		duringRun?.Invoke();
-		Do("debug", "click DebugShow", "click Dead", "click DebugHide");
-		for (int i = 0; i < 2000 && Mgr<GameMgr>().state != GameState.Result; i++) Host.Frame();
-		Assert.Equal(GameState.Result, Mgr<GameMgr>().state);
+		EndRunToResults();
 		Do("wait 0.1");
 	}
 

@@ -22,9 +22,7 @@ public class SaveTests : SceneTest
 
 	static void EndRun()
 	{
-		Do("debug", "click DebugShow", "click Dead", "click DebugHide");
-		for (int i = 0; i < 2000 && Mgr<GameMgr>().state != GameState.Result; i++) Host.Frame();
-		Assert.Equal(GameState.Result, Mgr<GameMgr>().state);
+		EndRunToResults();
 		Do("wait 1");
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Each test starts the game as the README's start does: a new world with its own save folder, the
@@ -39,6 +40,14 @@ public abstract class SceneTest : IDisposable
 	protected static void Do(params string[] lines)
 	{
 		foreach (string line in lines) Program.Command(line);
+	}
+
+	/// <summary>Ends the run with the debug panel's Dead button and runs frames up to the results.</summary>
+	protected static void EndRunToResults()
+	{
+		Do("debug", "click DebugShow", "click Dead", "click DebugHide");
+		for (int i = 0; i < 2000 && Mgr<GameMgr>().state != GameState.Result; i++) Host.Frame();
+		Assert.Equal(GameState.Result, Mgr<GameMgr>().state);
 	}
 
 	protected static T Mgr<T>() where T : SingletonMonoBehaviour<T> => SingletonMonoBehaviour<T>.Instance;
