@@ -37,6 +37,7 @@ public class GamePanel : GUIPanel
         SetDistance(0);
 
         SetBestScore(SingletonMonoBehaviour<ScoreMgr>.Instance.GetBestScore());
+        SetLovePoint(SingletonMonoBehaviour<ScoreMgr>.Instance.CurrentLovePoint);
         initPausePanel();
 
         // Clears button flags so a press held when the panel closed is not carried into the next

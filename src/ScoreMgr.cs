@@ -87,12 +87,17 @@ public class ScoreMgr : ManagerBase<ScoreMgr>
 	public void OnRewardLovePoint(int point)
 	{
 		SingletonMonoBehaviour<SaveMgr>.Instance.SaveLovePoint(CurrentLovePoint + point);
-		// On the results screen the points count up and the draw button follows the new total.
+		// On the results screen the points count up and the draw button follows the new total; in a run
+		// the game panel shows the new total.
 		if (SingletonMonoBehaviour<GameMgr>.Instance.state == GameState.Result)
 		{
 			ResultPanel panel = SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>();
 			panel.SetLovePoint(CurrentLovePoint, point);
 			panel.SetGatyaButtonVisible();
+		}
+		else if (SingletonMonoBehaviour<GameMgr>.Instance.state == GameState.InGame)
+		{
+			SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<GamePanel>().SetLovePoint(CurrentLovePoint);
 		}
 	}
 
