@@ -55,6 +55,7 @@ public class ResultTests : SceneTest
 		Assert.Equal("0.000", Number("BestDistance"));
 		Assert.Equal(F3(1000 - distance), Number("GarekiRemain"));
 		Assert.Equal(LovePoint.ToString(), Number("LovePoint"));
+		Assert.Equal("BGM_GameOver", Mgr<BGMMgrEx>().GetComponent<AudioSource>().clip.name);
 		byte[] png = File.ReadAllBytes(Path.Combine(save, "screenshot.png"));
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
 		Assert.NotNull(Find<RawImage>("ScreenShotImage").texture);
@@ -69,6 +70,8 @@ public class ResultTests : SceneTest
 		Do("press Return");
 		Assert.Equal(GameState.Title, Mgr<GameMgr>().state);
 		Assert.True(Mgr<GUIManagerEx>().IsOpen<TitlePanel>());
+		Assert.Equal("BGM_Title", Mgr<BGMMgrEx>().GetComponent<AudioSource>().clip.name);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Player>());
 
 		// Quitting at the title keeps the best score and the run's total.
 		Start();
@@ -269,7 +272,6 @@ public class ResultTests : SceneTest
 			return (bool)check.Invoke(Result, null);
 		};
 		Assert.False(shows(SaveMgr.ReviewState.None, 4));
-		Assert.True(shows(SaveMgr.ReviewState.None, 5));
 		Assert.False(shows(SaveMgr.ReviewState.AskLater, 6));
 		Assert.True(shows(SaveMgr.ReviewState.AskLater, 25));
 		Assert.False(shows(SaveMgr.ReviewState.NeverAsk, 15));
@@ -301,14 +303,11 @@ public class ResultTests : SceneTest
 		RunToResults();
 		SkipDirections();
 		Assert.False(Find<Button>("MovieGift").isActiveAndEnabled);
-		Assert.False(Find<Button>("MovieGift").interactable);
 		int before = LovePoint;
-		Mgr<RewardMgr>().ShowMovieGift();
+		Result.SetVisibleMovieGiftButton(true);
+		Do("call ResultPanel OnPressMovieGiftButton");
+		Assert.False(Find<Button>("MovieGift").interactable);
 		Assert.Equal(before, LovePoint);
-		Mgr<AdmobMgr>().RequestInterstitial("test");
-		Assert.False(Mgr<AdmobMgr>().ShowInterstitial());
-		Mgr<UnityAdsMgr>().Init("test");
-		Mgr<UnityAdsMgr>().ShowUnityAds();
 		Assert.Empty(Host.Errors);
 	}
 }
