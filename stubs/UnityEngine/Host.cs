@@ -13,7 +13,6 @@ namespace UnityEngine {
 		internal static string[] layers = new string[32];
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<Invocation> invokes = new List<Invocation>();
 		static List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
 		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), heldBefore = new HashSet<KeyCode>();
 		internal static bool inFixedStep;
@@ -23,12 +22,10 @@ namespace UnityEngine {
 		public static List<string> Errors = new List<string>();
 		public static event Action<LogType, string> Logged;
 
-		internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
-
 		/// <summary>A new, empty world; the save folder becomes Application.persistentDataPath.</summary>
 		public static void Reset(string persistentDataPath) {
 			foreach (GameObject g in objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); taps.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
+			objects.Clear(); taps.Clear(); coroutines.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
 			Time.Reset(); fixedAccumulator = 0; QuitRequested = false;
 			Physics.Reset();
 			Random.InitState(1);
@@ -57,7 +54,6 @@ namespace UnityEngine {
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-5f) {
 				fixedAccumulator -= Time.fixedDeltaTime;
 				inFixedStep = true;
-				Time.fixedTime += Time.fixedDeltaTime;
 				ForEachBehaviour(b => Send(b, "FixedUpdate"));
 				Physics.Step(Time.fixedDeltaTime);
 				ResumeCoroutines(c => c.wait is WaitForFixedUpdate);
@@ -68,10 +64,6 @@ namespace UnityEngine {
 			foreach (Action a in taps.ToList()) { taps.Remove(a); Call(() => { a(); return null; }); }
 			ForEachBehaviour(b => Send(b, "Update"));
 			ResumeCoroutines(c => c.Ready());
-			foreach (Invocation i in invokes.Where(i => Time.time >= i.at).ToList()) {
-				if (i.repeat < 0) invokes.Remove(i); else i.at += Math.Max(i.repeat, 1e-4f);
-				if (i.owner && i.owner.isActiveAndEnabled) Send(i.owner, i.method);
-			}
 			foreach (Component c in ActiveObjects(typeof(Component)).ToList()) if (c.destroyed == false && !(c is MonoBehaviour)) c.EngineUpdate();
 			ForEachBehaviour(b => Send(b, "LateUpdate"));
 			phase = 1;
@@ -180,7 +172,6 @@ namespace UnityEngine {
 				if (b.awakened && b.enabled && b.go.activeInHierarchy) Send(b, "OnDisable");
 				if (b.awakened) Send(b, "OnDestroy");
 				coroutines.RemoveAll(k => k.owner == (object)b);
-				invokes.RemoveAll(i => i.owner == (object)b);
 			}
 			else c.EngineDisable();
 			c.destroyed = true;
@@ -200,23 +191,16 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, string method = null) {
-			foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner).ToList())
-				if ((routine == null && method == null) || c.stack.Contains(routine) || (method != null && c.stack.Last().GetType().Name.Contains("<" + method + ">")))
-					c.stopped = true;
-			coroutines.RemoveAll(c => c.stopped);
-		}
-
 		static void ResumeCoroutines(Func<Coroutine, bool> ready) {
 			foreach (Coroutine c in coroutines.ToList()) {
-				if (c.stopped || c.done) { coroutines.Remove(c); continue; }
+				if (c.done) { coroutines.Remove(c); continue; }
 				if (c.madeInFrame == Time.frameCount && c.madeInPhase == phase && !(c.wait is WaitForFixedUpdate)) continue;
 				if (ready(c)) Step(c);
 			}
 		}
 
 		static void Step(Coroutine c) {
-			while (c.stack.Count > 0 && !c.stopped) {
+			while (c.stack.Count > 0) {
 				IEnumerator top = c.stack.Peek();
 				bool more = false;
 				try { more = top.MoveNext(); }
@@ -227,7 +211,6 @@ namespace UnityEngine {
 				c.wait = y;
 				c.madeInFrame = Time.frameCount; c.madeInPhase = phase;
 				if (y is WaitForSeconds w) w.until = Time.time + w.seconds;
-				if (y is WaitForSecondsRealtime r) r.until = Time.realtimeSinceStartup + r.seconds;
 				return;
 			}
 			c.done = true;
@@ -332,30 +315,19 @@ namespace UnityEngine {
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
-		internal bool stopped, done;
+		internal bool done;
 		internal int madeInFrame, madeInPhase;
 		internal bool Ready() {
 			switch (wait) {
 				case WaitForSeconds w: return Time.time >= w.until - 1e-5f;
-				case WaitForSecondsRealtime r: return Time.realtimeSinceStartup >= r.until - 1e-5f;
 				case WaitForEndOfFrame _: return false;
 				case WaitForFixedUpdate _: return false;
-				case Coroutine c: return c.done || c.stopped;
-				case CustomYieldInstruction y: return !y.keepWaiting;
+				case Coroutine c: return c.done;
 				default: return true;
 			}
 		}
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds, until; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds, until; public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator {
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> p) { this.p = p; } public override bool keepWaiting => !p(); }
-	public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> p) { this.p = p; } public override bool keepWaiting => p(); }
 }

@@ -7,27 +7,14 @@ using System.Reflection;
 
 namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute(int l = 3) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
 
-	public enum HideFlags { None = 0 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public partial class Object {
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] string objName;
 		public virtual string name { get => objName; set => objName = value; }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
 		static bool IsNull(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -42,14 +29,9 @@ namespace UnityEngine {
 		public static void DestroyImmediate(Object o) { if (!IsNull(o)) Host.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) { }
 
-		public static Object Instantiate(Object original) => Host.Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Host.Clone(original, parent, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, null, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Host.Clone(original, parent, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Clone(original, parent, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, null, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.Clone(original, parent, position, rotation);
 
 		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -60,13 +42,11 @@ namespace UnityEngine {
 	public sealed partial class GameObject : Object {
 		[NonSerialized] internal List<Component> components = new List<Component>();
 		[NonSerialized] internal bool activeSelfFlag = true;
-		[NonSerialized] internal bool awakened;
 		[NonSerialized] internal bool building;
 		public int layer;
 		public string tag = "Untagged";
 		public bool isStatic;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] types) {
 			this.name = name;
@@ -80,7 +60,6 @@ namespace UnityEngine {
 		public Transform transform => (Transform)components[0];
 		public bool activeSelf => activeSelfFlag;
 		public bool activeInHierarchy => !destroyed && activeSelfFlag && !building && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		internal Component Attach(Component c) {
 			c.go = this;
@@ -102,7 +81,6 @@ namespace UnityEngine {
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
-		public Component GetComponent(string typeName) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == typeName);
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => transform.Walk(includeInactive).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -118,7 +96,6 @@ namespace UnityEngine {
 
 		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options) {
 			bool found = false;
 			foreach (Component c in components.ToArray()) {
@@ -131,13 +108,8 @@ namespace UnityEngine {
 			}
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			foreach (GameObject g in transform.Walk(false).ToArray()) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name) => Host.ActiveObjects(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
-		public static GameObject FindWithTag(string tag) => Host.ActiveObjects(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.ActiveObjects(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).Where(g => g.tag == tag).ToArray();
 	}
 
 	public partial class Component : Object {
@@ -147,14 +119,9 @@ namespace UnityEngine {
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public bool CompareTag(string t) => go.tag == t;
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(method, value, options);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, options);
 	}
 
 	public partial class Behaviour : Component {
@@ -172,22 +139,9 @@ namespace UnityEngine {
 
 	public partial class MonoBehaviour : Behaviour {
 		[NonSerialized] internal bool awakened, started;
-		public bool useGUILayout = true;
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Host.FindMethod(GetType(), method).Invoke(this, null));
-		public void StopCoroutine(Coroutine c) { if (c != null) c.stopped = true; }
-		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
-		public void StopCoroutine(string method) => Host.StopCoroutines(this, null, method);
-		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
-
-		public void Invoke(string method, float time) => InvokeRepeating(method, time, -1);
-		public void InvokeRepeating(string method, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate });
-		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
-		public void CancelInvoke(string method) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == method);
-		public bool IsInvoking(string method) => Host.invokes.Any(i => i.owner == (object)this && i.method == method);
-		public bool IsInvoking() => Host.invokes.Any(i => i.owner == (object)this);
 	}
 
 	public partial class ScriptableObject : Object {

@@ -6,17 +6,13 @@ using System.Linq;
 
 namespace UnityEngine {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+	public enum RigidbodyConstraints { FreezeRotation = 112, FreezeAll = 126 }
 
 	public partial class Rigidbody : Component {
 		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
-		public bool useGravity = true, isKinematic, detectCollisions = true;
-		public Vector3 velocity, angularVelocity, centerOfMass;
+		public bool useGravity = true, isKinematic;
+		public Vector3 velocity, angularVelocity;
 		public RigidbodyConstraints constraints;
-		public RigidbodyInterpolation interpolation;
-		public CollisionDetectionMode collisionDetectionMode;
 		[NonSerialized] internal Vector3 force, torque;
 		[NonSerialized] internal Vector3? moveTo;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
@@ -40,19 +36,13 @@ namespace UnityEngine {
 		}
 		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * t, mode);
 		public void MovePosition(Vector3 p) => moveTo = p;
-		public void MoveRotation(Quaternion q) => transform.rotation = q;
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
-		public bool IsSleeping() => velocity.sqrMagnitude < 1e-6f;
 		internal IEnumerable<Collider> Colliders => gameObject.GetComponentsInChildren<Collider>().Where(c => c.attachedRigidbody == this);
 	}
 
 	public partial class Collider : Component {
 		public bool enabled = true, isTrigger;
-		public PhysicMaterial material, sharedMaterial;
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
 		// The axis-aligned box of a local box after rotation and scale.
 		protected Bounds WorldBox(Vector3 center, Vector3 size) {
 			Vector3 e = Vector3.Scale(size * 0.5f, transform.lossyScale);
@@ -73,20 +63,15 @@ namespace UnityEngine {
 		public Vector3 center; public float radius = 0.5f, height = 2; public int direction = 1;
 		public override Bounds bounds { get { Vector3 size = Vector3.one * radius * 2; size[direction] = Math.Max(height, radius * 2); return WorldBox(center, size); } }
 	}
-	public partial class MeshCollider : Collider { public bool convex; }
-	public partial class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
 
 	public partial struct ContactPoint {
-		public Vector3 point, normal;
 		public Collider thisCollider, otherCollider;
 	}
 
 	public partial class Collision {
 		public Collider collider;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Vector3 relativeVelocity, impulse;
+		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 	}
 
@@ -95,8 +80,6 @@ namespace UnityEngine {
 		[NonSerialized] internal bool captured;
 		[NonSerialized] Vector3 relPos; [NonSerialized] Quaternion relRot;
 		public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
-		public Vector3 anchor, connectedAnchor, axis = Vector3.right;
-		public bool enableCollision, autoConfigureConnectedAnchor = true;
 		public Rigidbody connectedBody { get => connected; set { connected = value; captured = false; } }
 		public Vector3 currentForce { get; private set; }
 
@@ -125,13 +108,10 @@ namespace UnityEngine {
 		}
 	}
 	public partial class FixedJoint : Joint { }
-	public partial struct JointSpring { public float spring, damper, targetPosition; }
-	public partial struct JointLimits { public float min, max; }
-	public partial class HingeJoint : Joint { public bool useSpring, useLimits, useMotor; public JointSpring spring; public JointLimits limits; }
+	public partial class HingeJoint : Joint { }
 
 	public static partial class Physics {
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int DefaultRaycastLayers = ~4;
 		public const int AllLayers = -1;
 		public static float GroundFriction = 0.3f, Inertia = 0.1f;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -226,13 +206,11 @@ namespace UnityEngine {
 
 		static void SendTo(Collider self, Collider other, string message) {
 			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-			Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
 			var c = new Collision {
 				collider = other,
 				relativeVelocity = (rs ? rs.velocity : Vector3.zero) - (ro ? ro.velocity : Vector3.zero),
-				contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self, otherCollider = other } },
+				contacts = new[] { new ContactPoint { thisCollider = self, otherCollider = other } },
 			};
-			c.impulse = c.relativeVelocity * (rs ? rs.mass : 1);
 			self.gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
 			if (rs && rs.gameObject != self.gameObject) rs.gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
 		}

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum Space { World, Self }
-
 	public partial class Transform : Component, IEnumerable {
 		[NonSerialized] internal Transform parentT;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -22,7 +20,6 @@ namespace UnityEngine {
 		}
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -42,10 +39,6 @@ namespace UnityEngine {
 			if (was != now) Host.HierarchyActiveChanged(go, now);
 		}
 		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetSiblingIndex(int i) { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(Math.Min(i, parentT.children.Count), this); }
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
 		public Transform Find(string path) {
 			Transform t = this;
@@ -77,32 +70,13 @@ namespace UnityEngine {
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) { Vector3 s = lossyScale; Vector3 l = Quaternion.Inverse(rotation) * (p - position); return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z); }
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 		public Vector3 InverseTransformVector(Vector3 v) { Vector3 s = lossyScale; Vector3 l = Quaternion.Inverse(rotation) * v; return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z); }
 
-		public void Translate(Vector3 d, Space space = Space.Self) => position += space == Space.Self ? rotation * d : d;
-		public void Translate(float x, float y, float z, Space space = Space.Self) => Translate(new Vector3(x, y, z), space);
-		public void Rotate(Vector3 euler, Space space = Space.Self) {
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space space = Space.Self) => Rotate(new Vector3(x, y, z), space);
-		public void Rotate(Vector3 axis, float angle, Space space = Space.Self) {
-			if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis); else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
 		public void LookAt(Vector3 target, Vector3 worldUp) => rotation = Quaternion.LookRotation(target - position, worldUp);
 	}

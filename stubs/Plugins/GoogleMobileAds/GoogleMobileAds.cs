@@ -2,7 +2,7 @@
 using System;
 
 namespace GoogleMobileAds.Api {
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Bottom }
 
 	public class AdSize {
 		public static readonly AdSize SmartBanner = new AdSize();

@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace PathologicalGames {
 	public class SpawnPool : MonoBehaviour {
-		public string poolName;
-
 		readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
 		readonly Dictionary<Transform, List<Transform>> despawned = new Dictionary<Transform, List<Transform>>();
 

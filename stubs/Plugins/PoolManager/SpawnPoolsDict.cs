@@ -13,7 +13,6 @@ namespace PathologicalGames {
 				return pool;
 			}
 			pool = new GameObject(poolName + "Pool").AddComponent<SpawnPool>();
-			pool.poolName = poolName;
 			pools[poolName] = pool;
 			return pool;
 		}

@@ -49,13 +49,11 @@ public class iTween : MonoBehaviour {
 		}
 	}
 
-	// The point at t (0 to 1) on a Catmull-Rom curve through the nodes, each section taking an
-	// equal share of t.
+	// The point at share t (0 to 1) of the way along the path: straight lines between the nodes,
+	// each section taking an equal share of t.
 	public static Vector3 PointOnPath(Vector3[] path, float t) {
-		int sections = path.Length - 1;
-		int i = Mathf.Min(Mathf.FloorToInt(t * sections), sections - 1);
-		float u = t * sections - i;
-		Vector3 a = path[Mathf.Max(i - 1, 0)], b = path[i], c = path[i + 1], d = path[Mathf.Min(i + 2, sections)];
-		return 0.5f * ((-a + 3f * b - 3f * c + d) * (u * u * u) + (2f * a - 5f * b + 4f * c - d) * (u * u) + (c - a) * u + 2f * b);
+		float along = Mathf.Clamp01(t) * (path.Length - 1);
+		int i = Mathf.Min(Mathf.FloorToInt(along), path.Length - 2);
+		return Vector3.Lerp(path[i], path[i + 1], along - i);
 	}
 }
