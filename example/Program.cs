@@ -1,5 +1,5 @@
 // The start: builds the scene, then reads commands on standard input, one a line, running frames at the
-// fixed step between them. Usage: Example [--data DIR] [--save DIR]
+// fixed step between them. Usage: Example [--data DIR] [--save DIR] [--oculus] [--debug]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,17 +14,27 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string data = null, save = "save";
-		for (int i = 0; i + 1 < args.Length; i += 2) {
-			if (args[i] == "--data") data = args[i + 1];
-			else if (args[i] == "--save") save = args[i + 1];
-		}
-		Host.Reset(Path.GetFullPath(save));
-		Scene.Build(data ?? Path.Combine(RepoRoot(), "data"));
-		Host.Frame();
+		Start(args);
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null && Command(line)) { }
 		return 0;
+	}
+
+	/// <summary>Builds the scene for the start's options, in any order, and runs its first frame: --oculus as the
+	/// Oculus build's scene (CameraMgr's camera type), --debug as a tester's build (SteamAchieveMgr.isDebug).</summary>
+	public static void Start(params string[] args)
+	{
+		string data = null, save = "save";
+		bool oculus = false, debug = false;
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--save" && i + 1 < args.Length) save = args[++i];
+			else if (args[i] == "--oculus") oculus = true;
+			else if (args[i] == "--debug") debug = true;
+		}
+		Host.Reset(Path.GetFullPath(save));
+		Scene.Build(data ?? Path.Combine(RepoRoot(), "data"), oculus, debug);
+		Host.Frame();
 	}
 
 	/// <summary>Runs one typed command; false once the start should end (quit, or the game quit).</summary>
@@ -93,13 +103,17 @@ public static class Program
 	// Every object of the scene, shown or not, depth first.
 	static IEnumerable<GameObject> All() => Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject);
 
-	// A tap on a button: only when it is shown and interactable.
+	// A tap on a button: only when it is shown and interactable; else on a GUI button of that label drawn in the last frame.
 	static void Click(string name)
 	{
 		List<Button> found = All().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name.Equals(name, StringComparison.OrdinalIgnoreCase)).ToList();
 		Button button = found.FirstOrDefault(b => b.isActiveAndEnabled && b.interactable);
 		if (button != null) {
 			Host.Tap(() => button.Press());
+			Host.Frame();
+		}
+		else if (found.Count == 0 && GUILayout.Drawn.Contains(name)) {
+			GUILayout.Pressed = name;
 			Host.Frame();
 		}
 		else if (found.Count == 0) Console.WriteLine("no button " + name);
@@ -131,7 +145,7 @@ public static class Program
 		if (m.ReturnType != typeof(void)) Console.WriteLine(r ?? "null");
 	}
 
-	// What the screen holds: open panels and sub panels, texts, fields, numbers, lit lights, buttons.
+	// What the screen holds: open panels and sub panels, texts, fields, numbers, lit lights, buttons, GUI buttons.
 	public static void Show()
 	{
 		Console.WriteLine("state " + SingletonMonoBehaviour<GameMgr>.Instance.state);
@@ -153,6 +167,7 @@ public static class Program
 			if (b != null) buttons.Add(!b.interactable ? "(" + b.name + ")" : b.image.color != Color.white ? "-" + b.name : b.name);
 		}
 		Console.WriteLine("buttons " + string.Join(" ", buttons));
+		if (GUILayout.Drawn.Count > 0) Console.WriteLine("gui buttons " + string.Join(" ", GUILayout.Drawn));
 	}
 
 	// The active UI under the Canvas; of a picker's items only the one in the middle is in view.

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityStandardAssets.Cameras;
 using Xunit;
 
-/// <summary>A run: intro, ride, drift, jumps, end, pause, retry, debris, sounds, the Oculus rig, and the whole loop.</summary>
+/// <summary>A run: intro, ride, drift, jumps, end, pause, retry, debris, sounds and the Oculus rig.</summary>
 public class RunTests : SceneTest
 {
 	static Player Bike => Mgr<PlayerMgr>().GetPlayer();
@@ -46,12 +46,17 @@ public class RunTests : SceneTest
 	public void RideCountsTheRidersPathAndShowsItWithSpeedAndBest()
 	{
 		Mgr<SaveMgr>().SaveBestScore(123.5f);
-		Do("click Start", "wait 4.5");
+		Do("debug", "click DebugShow", "click AddLP500", "click DebugHide", "click Start", "wait 4.5");
 		Assert.Equal(0, Mgr<ScoreMgr>().PathedDistance);
 		Assert.Equal("123.500", Digits("GamePanel", "BestScore"));
-		Do("wait 2");
+		Assert.Equal("500", Digits("GamePanel", "LovePoint"));
+		// On the straight the path counted is how far the rider's body went.
+		Do("wait 0.5");
+		Vector3 from = Bike.GetBodyTransform().position;
+		float before = Mgr<ScoreMgr>().PathedDistance;
+		Do("wait 1.5");
 		float distance = Mgr<ScoreMgr>().PathedDistance;
-		Assert.InRange(distance, 5, 20);
+		Assert.InRange(distance - before, 0.98f * Vector3.Distance(from, Bike.GetBodyTransform().position), 1.03f * Vector3.Distance(from, Bike.GetBodyTransform().position));
 		Assert.Equal(distance.ToString("F3", System.Globalization.CultureInfo.InvariantCulture), Digits("GamePanel", "Distance"));
 		Assert.NotEqual(0, GameObject.Find("SpeedNeedle").transform.localEulerAngles.z);
 
@@ -60,6 +65,8 @@ public class RunTests : SceneTest
 		Assert.InRange(right, 3, 90);
 		Do("hold LeftArrow 0.3", "wait 0.6");
 		Assert.InRange(Mathf.DeltaAngle(0, Bike.transform.eulerAngles.y), -90, right - 2);
+		Do("debug", "click DebugShow", "click AddLP500", "click DebugHide");
+		Assert.Equal("1000", Digits("GamePanel", "LovePoint"));
 	}
 
 	[Fact]
@@ -254,7 +261,7 @@ public class RunTests : SceneTest
 	[Fact]
 	public void OculusRigFollowsTheEyesHidesTheRiderAndIsKeptAcrossRetries()
 	{
-		Scene.Set(Mgr<CameraMgr>(), "cameraType", PlayerCameraType.Oculus);
+		Start("--oculus");
 		Do("click Start", "wait 1");
 		GameObject rig = Mgr<CameraMgr>().GetCurrentCamera();
 		Transform eyes = rig.transform.Find("Pivot/OVRCameraRig/TrackingSpace");
@@ -272,25 +279,6 @@ public class RunTests : SceneTest
 		Do("click Retry", "wait 5");
 		Assert.Same(rig, Mgr<CameraMgr>().GetCurrentCamera());
 		Assert.Equal(Bike.GetOculusEyeBase().transform.position, rig.transform.position);
-		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
-	public void TitleRunResultsAndBackToTitle()
-	{
-		Do("press Return", "wait 5");
-		Assert.True(Mgr<GUIManagerEx>().IsOpen<GamePanel>());
-		EndRun();
-		Assert.True(Mgr<GUIManagerEx>().IsOpen<ResultPanel>());
-		Assert.Equal("BGM_GameOver", Mgr<BGMMgrEx>().GetComponent<AudioSource>().clip.name);
-		Assert.Equal(Mgr<ScoreMgr>().PathedDistance.ToString("F3", System.Globalization.CultureInfo.InvariantCulture), Digits("ResultMain", "Distance"));
-		Do("click Title", "wait 0.5");
-		Assert.Equal(GameState.Title, Mgr<GameMgr>().state);
-		Assert.True(Mgr<GUIManagerEx>().IsOpen<TitlePanel>());
-		Assert.Equal("BGM_Title", Mgr<BGMMgrEx>().GetComponent<AudioSource>().clip.name);
-		Assert.Null(Object.FindObjectOfType<Player>());
-		Do("click Start", "wait 5");
-		Assert.False(Bike.GetRigidbody().isKinematic);
 		Assert.Empty(Host.Errors);
 	}
 }

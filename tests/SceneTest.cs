@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,12 +21,10 @@ public abstract class SceneTest : IDisposable
 		Start();
 	}
 
-	/// <summary>Starts the program again on the same save folder.</summary>
-	protected void Start()
+	/// <summary>Starts the program again on the same save folder, with these start options.</summary>
+	protected void Start(params string[] options)
 	{
-		Host.Reset(save);
-		Scene.Build(DataDir);
-		Host.Frame();
+		Program.Start(options.Concat(new[] { "--data", DataDir, "--save", save }).ToArray());
 		Host.Errors.Clear();
 	}
 

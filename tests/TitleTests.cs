@@ -266,4 +266,18 @@ public class TitleTests : SceneTest
 		Assert.True(Players.IsCurrentGiveup());
 		Assert.Empty(Host.Errors);
 	}
+
+	// Job 31: a tester's build draws the reset of Steam's stats and achievements, and only it.
+	[Fact]
+	public void TestersBuildResetsSteamsAchievementsFromItsGuiButton()
+	{
+		Assert.Empty(GUILayout.Drawn);
+		Start("--debug");
+		Do("call SteamAchieveMgr UnlockAchieveIndex 0");
+		Assert.True(Steamworks.SteamUserStats.GetAchievement("ACHIEVEMENT_1", out bool achieved) && achieved);
+		Assert.Contains("Received stats and achievements from Steam\n", Logs("click 実績をリセットする"));
+		Steamworks.SteamUserStats.GetAchievement("ACHIEVEMENT_1", out achieved);
+		Assert.False(achieved);
+		Assert.Empty(Host.Errors);
+	}
 }

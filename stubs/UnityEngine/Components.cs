@@ -142,10 +142,13 @@ namespace UnityEngine {
 		}
 	}
 
+	/// <summary>Immediate-mode GUI: the labels of the buttons drawn in the last OnGUI pass, and the one a tap presses in the next.</summary>
 	public static partial class GUILayout {
+		public static readonly List<string> Drawn = new List<string>();
+		public static string Pressed;
 		public static void BeginArea(Rect r) { }
 		public static void EndArea() { }
 		public static void Label(string text, params object[] options) { }
-		public static bool Button(string text, params object[] options) => false;
+		public static bool Button(string text, params object[] options) { Drawn.Add(text); return text == Pressed; }
 	}
 }

@@ -25,7 +25,7 @@ namespace UnityEngine {
 		/// <summary>A new, empty world; the save folder becomes Application.persistentDataPath.</summary>
 		public static void Reset(string persistentDataPath) {
 			foreach (GameObject g in objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); taps.Clear(); coroutines.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
+			objects.Clear(); taps.Clear(); coroutines.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear(); GUILayout.Drawn.Clear();
 			Time.Reset(); fixedAccumulator = 0; QuitRequested = false;
 			Physics.Reset();
 			Random.InitState(1);
@@ -45,7 +45,7 @@ namespace UnityEngine {
 
 		public static void Run(float seconds) { for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / FrameTime)); i < n; i++) Frame(); }
 
-		/// <summary>One frame: starts, fixed steps with physics, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+		/// <summary>One frame: starts, fixed steps with physics, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
 		public static void Frame() {
 			Time.Advance(FrameTime);
 			Input.BeginFrame();
@@ -66,6 +66,9 @@ namespace UnityEngine {
 			ResumeCoroutines(c => c.Ready());
 			foreach (Component c in ActiveObjects(typeof(Component)).ToList()) if (c.destroyed == false && !(c is MonoBehaviour)) c.EngineUpdate();
 			ForEachBehaviour(b => Send(b, "LateUpdate"));
+			GUILayout.Drawn.Clear();
+			ForEachBehaviour(b => Send(b, "OnGUI"));
+			GUILayout.Pressed = null;
 			phase = 1;
 			ResumeCoroutines(c => c.wait is WaitForEndOfFrame);
 			phase = 0;
