@@ -55,8 +55,8 @@ public class RunTests : SceneTest
 		Vector3 from = Bike.GetBodyTransform().position;
 		float before = Mgr<ScoreMgr>().PathedDistance;
 		Do("wait 1.5");
-		float distance = Mgr<ScoreMgr>().PathedDistance;
-		Assert.InRange(distance - before, 0.98f * Vector3.Distance(from, Bike.GetBodyTransform().position), 1.03f * Vector3.Distance(from, Bike.GetBodyTransform().position));
+		float distance = Mgr<ScoreMgr>().PathedDistance, moved = Vector3.Distance(from, Bike.GetBodyTransform().position);
+		Assert.InRange(distance - before, 0.98f * moved, 1.03f * moved);
 		Assert.Equal(distance.ToString("F3", System.Globalization.CultureInfo.InvariantCulture), Digits("GamePanel", "Distance"));
 		Assert.NotEqual(0, GameObject.Find("SpeedNeedle").transform.localEulerAngles.z);
 
