@@ -17,21 +17,16 @@ namespace UnityEngine {
 		[NonSerialized] internal Vector3? moveTo;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) {
-			switch (mode) {
-				case ForceMode.Force: force += f / mass; break;
-				case ForceMode.Acceleration: force += f; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				case ForceMode.VelocityChange: velocity += f; break;
-			}
-		}
+		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => Add(f, mode, ref force, ref velocity);
 		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * f, mode);
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) {
+		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) => Add(t, mode, ref torque, ref angularVelocity);
+		// A force or torque by its mode: to this step's push (per unit of mass or not) or at once to the speed.
+		void Add(Vector3 v, ForceMode mode, ref Vector3 push, ref Vector3 speed) {
 			switch (mode) {
-				case ForceMode.Force: torque += t / mass; break;
-				case ForceMode.Acceleration: torque += t; break;
-				case ForceMode.Impulse: angularVelocity += t / mass; break;
-				case ForceMode.VelocityChange: angularVelocity += t; break;
+				case ForceMode.Force: push += v / mass; break;
+				case ForceMode.Acceleration: push += v; break;
+				case ForceMode.Impulse: speed += v / mass; break;
+				case ForceMode.VelocityChange: speed += v; break;
 			}
 		}
 		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * t, mode);
