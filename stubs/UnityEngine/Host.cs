@@ -25,7 +25,7 @@ namespace UnityEngine {
 		/// <summary>A new, empty world; the save folder becomes Application.persistentDataPath.</summary>
 		public static void Reset(string persistentDataPath) {
 			foreach (GameObject g in objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); taps.Clear(); coroutines.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear(); GUILayout.Drawn.Clear();
+			objects.Clear(); taps.Clear(); coroutines.Clear(); destroyQueue.Clear(); held.Clear(); heldBefore.Clear(); Errors.Clear();
 			Time.Reset(); fixedAccumulator = 0; QuitRequested = false;
 			Physics.Reset();
 			Random.InitState(1);
