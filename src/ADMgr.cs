@@ -61,8 +61,8 @@ public class AdMgr : ManagerBase<AdMgr> {
 	public void ShowRewardMovie(OnCompleteRewardMovieCallBack callback) {
 	    if(CanShowRewardMovie()) {
 			SingletonMonoBehaviour<UnityAdsMgr>.Instance.ShowUnityAds();
-			// The callback is kept after it fires, so every later ad end calls it again too.
-			unityAdsCallBack += callback;
+			// Replaces the last ad's callback, so an ad end calls only the one that asked for it.
+			unityAdsCallBack = callback;
 		} else {
 			if(callback != null) {
 				callback(false);

@@ -12,7 +12,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr> {
 	
 	/// <summary>
 	/// These flags keep one request in flight; the banner flag is never cleared, so a banner is
-	/// requested once per run.
+	/// requested once per run, while a failed or closed interstitial clears its flag.
 	/// </summary>
 	private static bool isRequestBanner = false;
 	private static bool isRequestInterstitial = false;
@@ -132,6 +132,8 @@ public class AdmobMgr : ManagerBase<AdmobMgr> {
     public virtual void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         print("HandleInterstitialFailedToLoad event received with message: " +args.Message);
+		// Nothing is in flight any more, so a later RequestInterstitial asks again.
+		isRequestInterstitial = false;
     }
 
     public virtual void HandleInterstitialOpened(object sender, EventArgs args)
@@ -150,6 +152,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr> {
 		// The flag is cleared first so the next interstitial is loaded right away; an interstitial
 		// can be shown only once.
 		isRequestInterstitial = false;
+		interstitial.Destroy();
 		RequestInterstitial(adInterstitialID);
 		// Resumes the result screen that AdMgr paused when the ad was shown.
 		SingletonMonoBehaviour<AdMgr>.Instance.OnCloseInterstitial();

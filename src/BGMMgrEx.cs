@@ -13,12 +13,9 @@ public class BGMMgrEx : BGMMgr<BGMMgrEx>
     protected override void InitTitle()
     {
         base.InitTitle();
-        // While muted, neither track is started, and unmuting later does not start them either.
-        if(isMute == false)
-        {
-            Set(BGMType.Title);
-            eternalBGM.Play();
-        }
+        // Started even while muted: the mixer silences them, so unmuting later makes them heard.
+        Set(BGMType.Title);
+        eternalBGM.Play();
     }
 
     protected override void InitRetry()

@@ -42,8 +42,8 @@ public class DriverSubPanel : SubPanelBase
     {
         base.OnOpen();
 
-        // Items are built once; OnUnLockBike clears this flag so the next open rebuilds both
-        // lists.
+        // Items are built once; OnUnLockBike and OnUnLockDriver clear this flag so the next open
+        // rebuilds both lists.
         if (!initialized)
         {
             initialized = true;
@@ -421,6 +421,15 @@ public class DriverSubPanel : SubPanelBase
     {
         if (initialized)
         {
+            // The EADY rider is not in the list yet: both lists are rebuilt at the next open, as for
+            // the GOBLIN bike.
+            if (index == (int)HumanType.EADY)
+            {
+                initialized = false;
+                DeleteAllDriverItem();
+                DeleteAllBikeItem();
+                return;
+            }
             for (int i = 0; i < driverLayoutGroup.transform.childCount; i++)
             {
                 Transform child = driverLayoutGroup.transform.GetChild(i);
@@ -468,8 +477,7 @@ public class DriverSubPanel : SubPanelBase
         newItem.transform.localRotation = Quaternion.identity;
         newItem.transform.localScale = Vector3.one;
         scrollRect.UpdateLayout();
-        // Scrolls by the bike picker's last item position even when filling the driver picker.
-        scrollRect.ScrollTo(bikeScrollRect.lastItemPosition, true);
+        scrollRect.ScrollTo(scrollRect.lastItemPosition, true);
     }
 
     void ScrollTo(PickerScrollRect scrollRect, PickerLayoutGroup layoutGroup, int index)

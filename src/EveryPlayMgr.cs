@@ -128,6 +128,8 @@ public class EveryPlayMgr : ManagerBase<EveryPlayMgr>
 	protected override void InitRetry()
 	{
 		base.InitRetry();
+		// A stop still pending from the results would cut the next race's recording.
+		StopAllCoroutines();
 		if (IsRecording()){
 			StopRecording();
 		}

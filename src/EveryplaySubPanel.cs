@@ -25,12 +25,15 @@ public class EveryplaySubPanel : SubPanelBase
 
     private void initEveryplayOnOpen()
     {
-        // Subscribes on every parent open; the handler runs updateEveryPlayPanelInfos when
+        // Subscribed once however often the parent opens; updateEveryPlayPanelInfos runs when
         // Everyplay reports readiness.
-        Everyplay.ReadyForRecording += (enable) =>
-        {
-            updateEveryPlayPanelInfos(enable);
-        };
+        Everyplay.ReadyForRecording -= updateEveryPlayPanelInfos;
+        Everyplay.ReadyForRecording += updateEveryPlayPanelInfos;
+    }
+
+    private void OnDestroy()
+    {
+        Everyplay.ReadyForRecording -= updateEveryPlayPanelInfos;
     }
 
     private void updateEveryPlayPanelInfos(bool isEnable)

@@ -528,7 +528,7 @@ public class Player : MonoBehaviour {
 			frondWheelModel.transform.Rotate(Vector3.right, -relVelocity.z * 2f * (IsWheelSpinReverse ? -1 : 1));
 		}
 		if (rearWheelModel) {
-			rearWheelModel.transform.Rotate(Vector3.right, -117.37f * (IsWheelSpinReverse ? -1 : 1));
+			rearWheelModel.transform.Rotate(Vector3.right, -relVelocity.z * 2f * (IsWheelSpinReverse ? -1 : 1));
 		}
 
 		updateDriftRearWheelSmoke();

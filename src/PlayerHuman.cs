@@ -120,11 +120,11 @@ public class PlayerHuman : MonoBehaviour {
 
 	public void SetBombPosition (Vector3 pos, bool isBarrel) {
 		float distance = Vector3.Distance(rigid.transform.position, pos);
-		currentBombType = isBarrel ? BombType.BARREL : BombType.GUS_TANK;
 
-		// Only explosions closer than 4 units arm a launch. The bomb type is still overwritten
-		// even when the explosion is farther away.
+		// Only explosions closer than 4 units arm a launch and set its bomb type; a farther one
+		// changes neither.
 		if (BombJumpAllowDistance > distance) {
+			currentBombType = isBarrel ? BombType.BARREL : BombType.GUS_TANK;
 			lastBombTime = Time.time;
 		}
 	}

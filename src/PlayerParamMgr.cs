@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 {
@@ -88,10 +89,10 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		var param = new PlayerParam();
 		var data = grid[index];
 		param.name = data[0].Trim();
-		param.forwardPower = float.Parse(data[1]);
-		param.maxSpeed = float.Parse(data[2]);
-		param.tiltTorque = float.Parse(data[3]);
-		param.bikeWeight = float.Parse(data[4]);
+		param.forwardPower = float.Parse(data[1], CultureInfo.InvariantCulture);
+		param.maxSpeed = float.Parse(data[2], CultureInfo.InvariantCulture);
+		param.tiltTorque = float.Parse(data[3], CultureInfo.InvariantCulture);
+		param.bikeWeight = float.Parse(data[4], CultureInfo.InvariantCulture);
 		param.purchaseProductID = data[5];
 		return param;
 	}
@@ -101,11 +102,11 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		var param = new HumanParam();
 		var data = grid[index];
 		param.name = data[0].Trim();
-		param.sidePower = float.Parse(data[1]);
-		param.handGripForce = float.Parse(data[2]);
-		param.handGripTorque = float.Parse(data[3]);
-		param.stabilizerTorque = float.Parse(data[4]);
-		param.playerWeight = float.Parse(data[5]);
+		param.sidePower = float.Parse(data[1], CultureInfo.InvariantCulture);
+		param.handGripForce = float.Parse(data[2], CultureInfo.InvariantCulture);
+		param.handGripTorque = float.Parse(data[3], CultureInfo.InvariantCulture);
+		param.stabilizerTorque = float.Parse(data[4], CultureInfo.InvariantCulture);
+		param.playerWeight = float.Parse(data[5], CultureInfo.InvariantCulture);
 		param.purchaseProductID = data[6];
 		return param;
 	}
@@ -220,7 +221,7 @@ class LevelData
 	public int GetLevel(float num)
 	{
 
-		return Mathf.Clamp((int)((num - min) / levelStep), 1, 5);
+		return Mathf.Clamp((int)((num - min) / levelStep) + 1, 1, 5);
 	}
 }
 public class LevelInfo

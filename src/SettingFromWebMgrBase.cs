@@ -62,9 +62,9 @@ public abstract class SettingFromWebMgrBase<T>:ManagerBase<T> where T : SettingF
 			return int.Parse(this.defaultStr);
 		} else {
 			if(state== WebSettingLoadState.Complete) {
-				// The body must be a plain integer; any other text makes int.Parse throw inside
-				// the success handler.
-				return int.Parse(resultStr);
+				// A body that is not an integer (an error page) falls back to 0 from defaultStr.
+				int num;
+				return int.TryParse(resultStr, out num) ? num : int.Parse(this.defaultStr);
 				
 			} else {
 				Debug.LogError("Cannot Resolve result - state : "+state);

@@ -24,12 +24,12 @@ public class Sound3DObject : PooledClassBase {
     }
 
     /// <summary>
-    /// The object returns to the manager once the clip length has passed; a pitch above 1 ends the
-    /// sound earlier than this wait.
+    /// The object returns to the manager once the clip has played at its pitch: a pitch below 1
+    /// plays longer than the clip length.
     /// </summary>
     IEnumerator removeAtEnd( SoundEffect3DClip clip)
     {
-        yield return new WaitForSeconds(clip.audioClip.length);
+        yield return new WaitForSeconds(clip.audioClip.length / audioSource.pitch);
         SingletonMonoBehaviour<SoundEffect3DMgr>.Instance.Remove(this);
     }
 	

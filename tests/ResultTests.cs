@@ -308,6 +308,14 @@ public class ResultTests : SceneTest
 		Do("call ResultPanel OnPressMovieGiftButton");
 		Assert.False(Find<Button>("MovieGift").interactable);
 		Assert.Equal(before, LovePoint);
+
+		// An interstitial that failed to load is asked for again at the next request.
+		int failed = 0;
+		Action<LogType, string> count = (t, m) => { if (m.StartsWith("HandleInterstitialFailedToLoad")) failed++; };
+		Host.Logged += count;
+		Do("call AdmobMgr RequestInterstitial unit", "call AdmobMgr RequestInterstitial unit");
+		Host.Logged -= count;
+		Assert.Equal(2, failed);
 		Assert.Empty(Host.Errors);
 	}
 }

@@ -119,6 +119,14 @@ public class RunTests : SceneTest
 		Assert.DoesNotContain(24, Unlocked);
 		Do("bomb", "wait 3");
 		Assert.Contains(24, Unlocked); // blown away by a barrel
+		// The landing spends the launch: an ordinary jump right after it is no bomb jump.
+		int launches = 0;
+		System.Action<LogType, string> count = (t, m) => { if (m.StartsWith("bomb jumped")) launches++; };
+		Host.Logged += count;
+		Bike.GetRigidbody().AddForce(Vector3.up * 10, ForceMode.VelocityChange);
+		Do("wait 3");
+		Host.Logged -= count;
+		Assert.Equal(0, launches);
 		Do("bomb gas", "wait 3");
 		Assert.Contains(26, Unlocked); // by a gas tank
 

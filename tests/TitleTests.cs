@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -94,7 +95,21 @@ public class TitleTests : SceneTest
 		Start();
 		Assert.Equal(1, Players.GetPlayerIndex());
 		Assert.Equal(1, Players.GetHumanIndex());
+
+		// The slot-10 rider, unlocked once the lists are built, is in them at the next open.
+		Do("click Driver", "wait 3", "click CloseDriver", "call PlayerMgr SetDriverUnlock 10", "click Driver", "wait 3");
+		Assert.Equal(Enumerable.Range(0, 11), Items("DriverPicker").Select(i => i.info.Index));
 		Assert.Empty(Host.Errors);
+
+		// The tables read alike where the machine's language writes decimals with a comma.
+		float sidePower = Mgr<PlayerParamMgr>().GetHumanParam(0).sidePower;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Start();
+			Assert.Equal(sidePower, Mgr<PlayerParamMgr>().GetHumanParam(0).sidePower);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	// Jobs 3 and 26: the billing answers unpaid unless the store says the product is paid.
@@ -159,22 +174,35 @@ public class TitleTests : SceneTest
 		Assert.True(Mgr<BGMMgrEx>().GetIsMute() && Mgr<SoundEffectMgr>().GetIsMute());
 		Assert.Equal(Word(LocalizeKey.TITLE_TAP_TO_START), Label("Start"));
 		Assert.NotEqual(english, Label("Start"));
+
+		// Entered muted, the title's music runs under the mixer, so BGM on makes it heard.
+		Do("click Option", "click BGMOn");
+		AudioSource music = Mgr<BGMMgrEx>().GetComponent<AudioSource>();
+		Assert.True(mixer.GetFloat("BGMVolume", out bgm) && bgm == 0);
+		Assert.True(music.isPlaying && music.clip.name == "BGM_Title" && music.transform.Find("EternalBGM").GetComponent<AudioSource>().isPlaying);
 	}
 
 	// Jobs 5 and 29: the web server stand-in as its own process, reached through http_proxy.
 	[Fact]
 	public void SerialCodeAndWebSettingAskTheWebServer()
 	{
-		var free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		var info = new ProcessStartInfo("dotnet", "WebServer.dll " + port + " 7 ABC-123") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true };
 		string proxy = Environment.GetEnvironmentVariable("http_proxy");
-		using Process server = Process.Start(info);
-		try {
-			server.StandardOutput.ReadLine(); // listening
+		var servers = new List<Process>();
+		// Starts the stand-in on a free port of this machine and points the game at it.
+		Process Serve(string answers)
+		{
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process started = Process.Start(new ProcessStartInfo("dotnet", "WebServer.dll " + port + " " + answers) { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true });
+			servers.Add(started);
+			started.StandardOutput.ReadLine(); // listening
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+			return started;
+		}
+		try {
+			Process server = Serve("7 ABC-123");
 			NewProgramStart();
 			int setting = -1;
 			Mgr<SettingFromWebMgr>().GetInt(n => setting = n);
@@ -202,10 +230,20 @@ public class TitleTests : SceneTest
 			NewProgramStart();
 			Mgr<SettingFromWebMgr>().GetInt(n => setting = n);
 			Assert.Equal(0, setting);
+
+			// A body that is no number, such as an error page, gives 0 as well.
+			Serve("<html></html>");
+			NewProgramStart();
+			setting = -1;
+			Mgr<SettingFromWebMgr>().GetInt(n => setting = n);
+			Assert.Equal(0, setting);
 		}
 		finally {
 			Environment.SetEnvironmentVariable("http_proxy", proxy);
-			if (!server.HasExited) server.Kill();
+			foreach (Process started in servers) {
+				if (!started.HasExited) started.Kill();
+				started.Dispose();
+			}
 		}
 	}
 

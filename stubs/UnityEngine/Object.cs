@@ -142,6 +142,8 @@ namespace UnityEngine {
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+		// A finished coroutine is never stepped again, and the next resume pass drops it.
+		public void StopAllCoroutines() { foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true; }
 	}
 
 	public partial class ScriptableObject : Object {

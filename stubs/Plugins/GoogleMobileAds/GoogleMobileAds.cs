@@ -52,5 +52,6 @@ namespace GoogleMobileAds.Api {
 
 		public bool IsLoaded() { return false; }
 		public void Show() { }
+		public void Destroy() { }
 	}
 }
