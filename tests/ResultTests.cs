@@ -310,12 +310,7 @@ public class ResultTests : SceneTest
 		Assert.Equal(before, LovePoint);
 
 		// An interstitial that failed to load is asked for again at the next request.
-		int failed = 0;
-		Action<LogType, string> count = (t, m) => { if (m.StartsWith("HandleInterstitialFailedToLoad")) failed++; };
-		Host.Logged += count;
-		Do("call AdmobMgr RequestInterstitial unit", "call AdmobMgr RequestInterstitial unit");
-		Host.Logged -= count;
-		Assert.Equal(2, failed);
+		Assert.Equal(2, Logs("call AdmobMgr RequestInterstitial unit", "call AdmobMgr RequestInterstitial unit").Count(m => m.StartsWith("HandleInterstitialFailedToLoad")));
 		Assert.Empty(Host.Errors);
 	}
 }

@@ -120,13 +120,8 @@ public class RunTests : SceneTest
 		Do("bomb", "wait 3");
 		Assert.Contains(24, Unlocked); // blown away by a barrel
 		// The landing spends the launch: an ordinary jump right after it is no bomb jump.
-		int launches = 0;
-		System.Action<LogType, string> count = (t, m) => { if (m.StartsWith("bomb jumped")) launches++; };
-		Host.Logged += count;
 		Bike.GetRigidbody().AddForce(Vector3.up * 10, ForceMode.VelocityChange);
-		Do("wait 3");
-		Host.Logged -= count;
-		Assert.Equal(0, launches);
+		Assert.DoesNotContain(Logs("wait 3"), m => m.StartsWith("bomb jumped"));
 		Do("bomb gas", "wait 3");
 		Assert.Contains(26, Unlocked); // by a gas tank
 

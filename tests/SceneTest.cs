@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -39,6 +40,17 @@ public abstract class SceneTest : IDisposable
 	protected static void Do(params string[] lines)
 	{
 		foreach (string line in lines) Program.Command(line);
+	}
+
+	/// <summary>Runs the commands and returns what was logged meanwhile.</summary>
+	protected static List<string> Logs(params string[] commands)
+	{
+		var log = new List<string>();
+		Action<LogType, string> add = (t, m) => log.Add(m);
+		Host.Logged += add;
+		try { Do(commands); }
+		finally { Host.Logged -= add; }
+		return log;
 	}
 
 	/// <summary>Ends the run with the debug panel's Dead button and runs frames up to the results.</summary>

@@ -25,17 +25,6 @@ public class TitleTests : SceneTest
 	static int[] Lights(Component c) => c.GetComponentsInChildren<ParamRedLight>(true).Select(Lit).ToArray();
 	static PlayerMgr Players => Mgr<PlayerMgr>();
 
-	/// <summary>Runs the commands and returns what was logged meanwhile.</summary>
-	static List<string> Logs(params string[] commands)
-	{
-		var log = new List<string>();
-		Action<LogType, string> add = (t, m) => log.Add(m);
-		Host.Logged += add;
-		try { Do(commands); }
-		finally { Host.Logged -= add; }
-		return log;
-	}
-
 	// Job 1
 	[Fact]
 	public void StartEntersTitleWithTitlePanelOpen()
