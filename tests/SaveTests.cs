@@ -53,14 +53,8 @@ public class SaveTests : SceneTest
 	[Fact]
 	public void AchievementsCountUnlockReportAndSaveAtRunEnd()
 	{
-		var log = new List<string>();
-		Action<LogType, string> add = (t, m) => log.Add(m);
-		Host.Logged += add;
-		try {
-			Do("call AchieveMgr SetAchieveCnt JUMP_CNT 60", "call AchieveMgr SetAchieveCnt JUMP_CNT 60",
-				"call AchieveMgr SetAchieveCnt JUMP_DISTANCE 60", "call AchieveMgr SetAchieveCnt JUMP_DISTANCE 60");
-		}
-		finally { Host.Logged -= add; }
+		List<string> log = Logs("call AchieveMgr SetAchieveCnt JUMP_CNT 60", "call AchieveMgr SetAchieveCnt JUMP_CNT 60",
+			"call AchieveMgr SetAchieveCnt JUMP_DISTANCE 60", "call AchieveMgr SetAchieveCnt JUMP_DISTANCE 60");
 		Assert.Contains("ACHIEVE_02", RunUnlocks); // 60 + 60 jumps
 		Assert.Contains("ACHIEVE_04", RunUnlocks); // 60 m
 		Assert.DoesNotContain("ACHIEVE_05", RunUnlocks); // the longest stays 60 m
