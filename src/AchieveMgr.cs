@@ -78,7 +78,7 @@ public class AchieveMgr: ManagerBase <AchieveMgr>
     public void OnUnLockAchieve(AchieveUnlockData data)
     {
         currentUnLockedAchieve.Add(data);
-        ReportAchive(data);
+        ReportAchieve(data);
         unlockedAchieve += 1;
         // Counts unlocks reported in this session, not ones loaded from save. From the 15th
         // onward, the bike unlock is called again on every further unlock.
@@ -92,7 +92,7 @@ public class AchieveMgr: ManagerBase <AchieveMgr>
     /// アチーブメントの解除を報告する
     /// </summary>
     /// <param name="data">Data.</param>
-    private void ReportAchive(AchieveUnlockData data)
+    private void ReportAchieve(AchieveUnlockData data)
     {
         string id = data.appStoreID;
         // Returns at once while not logged in; only the Steam report below has effect.

@@ -70,15 +70,15 @@ public class DriverSubPanel : SubPanelBase
 
         if (currentBikeItem)
         {
-            speed += currentBikeItem.info.Param1;
-            handling += currentBikeItem.info.Param2;
-            riding += currentBikeItem.info.Param3;
+            speed += currentBikeItem.info.SpeedLevel;
+            handling += currentBikeItem.info.HandlingLevel;
+            riding += currentBikeItem.info.RidingLevel;
         }
         if (currentDriverItem)
         {
-            speed += currentDriverItem.info.Param1;
-            handling += currentDriverItem.info.Param2;
-            riding += currentDriverItem.info.Param3;
+            speed += currentDriverItem.info.SpeedLevel;
+            handling += currentDriverItem.info.HandlingLevel;
+            riding += currentDriverItem.info.RidingLevel;
         }
 
         speedParamTotal.SetLight(speed, false, true);
@@ -101,14 +101,14 @@ public class DriverSubPanel : SubPanelBase
             }
 
             var param = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetPlayerParam(i);
-            LevelInfo param2 = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetPlayerLevelInfo(i);
+            LevelInfo levelInfo = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetPlayerLevelInfo(i);
             PlayerParamInfo info = new PlayerParamInfo();
             info.Name = param.name;
             info.Sprite = SingletonMonoBehaviour<PlayerMgr>.Instance.GetPlayerThumb(i);
             info.LockedSprite = SingletonMonoBehaviour<PlayerMgr>.Instance.GetPlayerLockedThumb(i);
-            info.Param1 = param2.SpeedLevel;
-            info.Param2 = param2.HandlingLevel;
-            info.Param3 = param2.RidingLevel;
+            info.SpeedLevel = levelInfo.SpeedLevel;
+            info.HandlingLevel = levelInfo.HandlingLevel;
+            info.RidingLevel = levelInfo.RidingLevel;
             info.LockState = checkBikeLockState(i, param);
             info.Index = i;
             // DispIndex counts only the items actually added, while Index stays the data index
@@ -186,7 +186,7 @@ public class DriverSubPanel : SubPanelBase
         else
         {
             var bikeLock = this.currentBikeItem.info.LockState;
-            var buttonState = convertPlayerLockState2DiciedeButtonState(bikeLock);
+            var buttonState = convertPlayerLockState2DecideButtonState(bikeLock);
             this.bikeDecideButton.SetButtonState(buttonState);
             // The price text is set only when product info exists; a LockCannotBuy item keeps
             // whatever text the button had.
@@ -197,7 +197,7 @@ public class DriverSubPanel : SubPanelBase
         }
     }
 
-    private DecideButtonState convertPlayerLockState2DiciedeButtonState(PlayerLockState playerLock)
+    private DecideButtonState convertPlayerLockState2DecideButtonState(PlayerLockState playerLock)
     {
         DecideButtonState buttonState;
         switch (playerLock)
@@ -307,14 +307,14 @@ public class DriverSubPanel : SubPanelBase
             }
 
             var param = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetHumanParam(i);
-            LevelInfo param2 = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetHumanLevelInfo(i);
+            LevelInfo levelInfo = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetHumanLevelInfo(i);
             PlayerParamInfo info = new PlayerParamInfo();
             info.Name = param.name;
             info.Sprite = SingletonMonoBehaviour<PlayerMgr>.Instance.GetHumanThumb(i);
             info.LockedSprite = SingletonMonoBehaviour<PlayerMgr>.Instance.GetHumanLockedThumb(i);
-            info.Param1 = param2.SpeedLevel;
-            info.Param2 = param2.HandlingLevel;
-            info.Param3 = param2.RidingLevel;
+            info.SpeedLevel = levelInfo.SpeedLevel;
+            info.HandlingLevel = levelInfo.HandlingLevel;
+            info.RidingLevel = levelInfo.RidingLevel;
             info.LockState = checkDriverLockState(i, param);
             info.Index = i;
             info.DispIndex = dispIndex;
@@ -385,7 +385,7 @@ public class DriverSubPanel : SubPanelBase
         else
         {
             var driverLock = this.currentDriverItem.info.LockState;
-            var buttonState = convertPlayerLockState2DiciedeButtonState(driverLock);
+            var buttonState = convertPlayerLockState2DecideButtonState(driverLock);
             this.driverDecideButton.SetButtonState(buttonState);
             if (this.currentDriverItem.info.PurchaseInfo != null)
             {
@@ -505,16 +505,16 @@ public class DriverSubPanel : SubPanelBase
 }
 
 /// <summary>
-/// Display data for one picker item; Param1..3 are speed, handling and riding levels.
+/// Display data for one picker item: its levels, lock state and product.
 /// </summary>
 public class PlayerParamInfo
 {
     public Sprite Sprite;
     public Sprite LockedSprite;
     public string Name;
-    public int Param1;
-    public int Param2;
-    public int Param3;
+    public int SpeedLevel;
+    public int HandlingLevel;
+    public int RidingLevel;
     public PlayerLockState LockState;
     public int Index;
     public int DispIndex;

@@ -35,12 +35,12 @@ public class GameMgr : SingletonMonoBehaviour<GameMgr> {
 	/// Takes the screenshot before switching state, so it shows the race rather than the results
 	/// panel.
 	/// </summary>
-	public void OnInitReult(){
+	public void OnInitResult(){
 		SingletonMonoBehaviour<ScreenShotMgr>.Instance.TakeAndSetScreenShot();
-        StartCoroutine(coroutineLateOnInitReult());		
+        StartCoroutine(coroutineLateOnInitResult());		
 	}
 
-    private IEnumerator coroutineLateOnInitReult()
+    private IEnumerator coroutineLateOnInitResult()
     {
         canPause = false;
 

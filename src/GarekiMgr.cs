@@ -19,7 +19,7 @@ public class GarekiMgr : ManagerBase<GarekiMgr>
 	{
 		float pathedDistance = SingletonMonoBehaviour<ScoreMgr>.Instance.PathedDistanceSum;
 
-		int disableNum = GetCalcGarekiDisableNm(pathedDistance);
+		int disableNum = GetCalcGarekiDisableNum(pathedDistance);
 
 		for (int i = 0; i < disableNum; i++)
 		{
@@ -30,7 +30,7 @@ public class GarekiMgr : ManagerBase<GarekiMgr>
 
 	}
 
-	public int GetCalcGarekiDisableNm(float distance)
+	public int GetCalcGarekiDisableNum(float distance)
 	{
 		// Example: 2500 units gives 2; the clamp keeps the count within 0 and the list size.
 		int disableNum = (int)(distance / DisableEveryDistance);

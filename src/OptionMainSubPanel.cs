@@ -36,8 +36,6 @@ public class OptionMainSubPanel : SubPanelBase
 
     private Dictionary<int, LanguageType> langDic;
 
-    static SettingFromWebMgr.LoadCompCallBack dh;
-
     /// <summary>
     /// Key is the language button index, matching the order of languageButtons.
     /// </summary>

@@ -24,10 +24,10 @@ public class OptionSubPanel : SubPanelBase
 	{
 		base.OnOpen();
 
-		initSubPanls();
+		initSubPanels();
 	}
 
-	private void initSubPanls()
+	private void initSubPanels()
 	{
 		foreach( SubPanelBase subPanel in subPanels )
 		{

@@ -576,7 +576,7 @@ public class Player : MonoBehaviour {
 	}
 
 	private void endInGame() {
-		SingletonMonoBehaviour<GameMgr>.Instance.OnInitReult();
+		SingletonMonoBehaviour<GameMgr>.Instance.OnInitResult();
 	}
 
 	public bool IsBikeControllable() {

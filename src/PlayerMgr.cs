@@ -18,7 +18,7 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 	/// <summary>
 	/// The intro run lasts 4 seconds of game time.
 	/// </summary>
-	const float OpeninigDurationTime = 4.0f;
+	const float OpeningDurationTime = 4.0f;
 	[SerializeField]
 	private GameObject[] BikePrefabs;
 	[SerializeField]
@@ -341,24 +341,24 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 	/// </summary>
 	public GatyaUnlockData GetAndUnlockBikeOrDriver()
 	{
-		List<int> unLockedPlayerIndexes = GetUnLockedPlayersIndex();
-		List<int> unLockedHumanIndexes = GetUnLockedHumansIndex();
+		List<int> drawPlayerIndexes = GetDrawPlayersIndex();
+		List<int> drawHumanIndexes = GetDrawHumansIndex();
 		// If no slots are eligible, Range returns 0 and the rider lookup below throws.
-		int rand = UnityEngine.Random.Range(0, unLockedPlayerIndexes.Count+unLockedHumanIndexes.Count);
+		int rand = UnityEngine.Random.Range(0, drawPlayerIndexes.Count+drawHumanIndexes.Count);
 		GatyaUnlockData data = new GatyaUnlockData();
-		if (unLockedPlayerIndexes.Count > rand)
+		if (drawPlayerIndexes.Count > rand)
 		{
 			Debug.Log("Unlock Player " + rand);
-			int index = unLockedPlayerIndexes[rand];
+			int index = drawPlayerIndexes[rand];
 			SetPlayerUnlock(index);
 			data.isBike = true;
 			data.bikePrefab = BikePrefabs[index];
 			return data;
 		}
 		// Example: 5 bikes and rand 7 picks the rider list entry at index 2.
-		rand -= unLockedPlayerIndexes.Count;
+		rand -= drawPlayerIndexes.Count;
 		Debug.Log("Unlock Human " + rand);
-		int unlockIndex = unLockedHumanIndexes[rand];
+		int unlockIndex = drawHumanIndexes[rand];
 		SetDriverUnlock(unlockIndex);
 		data.isBike = false;
 		data.humanPrefab = HumanPrefabs[unlockIndex];
@@ -366,35 +366,34 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 	}
 
 	/// <summary>
-	/// Despite its name, this lists every bike slot except 0, 1 and the slot-10 bike, whatever its
-	/// lock state.
+	/// Every bike slot except 0, 1 and the slot-10 bike, whatever its lock state.
 	/// </summary>
-	private List<int> GetUnLockedPlayersIndex()
+	private List<int> GetDrawPlayersIndex()
 	{
-		List<int> unlockedPlayers = new List<int>();
+		List<int> drawPlayers = new List<int>();
 		int num = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetPlayerParamCount();
 		for (int i=0; i<num; i++)
 		{
 			//初期とクエリドローンは除外
 			if (i == 0 || i == 1 || i == QueryChanDroneIndex)
 				continue;
-			unlockedPlayers.Add(i);
+			drawPlayers.Add(i);
 		}
-		return unlockedPlayers;
+		return drawPlayers;
 	}
 
-	private List<int> GetUnLockedHumansIndex()
+	private List<int> GetDrawHumansIndex()
 	{
-		List<int> unlockedPlayers = new List<int>();
+		List<int> drawHumans = new List<int>();
 		int num = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetHumanParamCount();
 		for (int i=0; i<num; i++)
 		{
 			//初期とクエリドローンは除外
 			if (i == 0 || i == 1 || i == QueryChanDriverIndex)
 				continue;
-			unlockedPlayers.Add(i);
+			drawHumans.Add(i);
 		}
-		return unlockedPlayers;
+		return drawHumans;
 	}
 	#endregion
 
@@ -452,10 +451,10 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 
 	private void openingUpdate()
 	{
-		float endTime = openingStartTime + OpeninigDurationTime;
+		float endTime = openingStartTime + OpeningDurationTime;
 		float currentDuration = Time.time - openingStartTime;
 		// Fraction of the intro done, 0 to 1; example: 2 s in gives 0.5.
-		float time = currentDuration / OpeninigDurationTime;
+		float time = currentDuration / OpeningDurationTime;
 		if (Time.time <= endTime)
 		{
 			tweenUpdateOpening(time);
@@ -472,11 +471,11 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 	{
 		GameObject cam = SingletonMonoBehaviour<CameraMgr>.Instance.GetCurrentCamera();
 		cam.transform.position = iTween.PointOnPath(openingCameraPath, value);
-		Rigidbody rigit = currentPlayer.GetRigidbody();
-		rigit.MovePosition(iTween.PointOnPath(openingPlayerPath, value));
+		Rigidbody rigid = currentPlayer.GetRigidbody();
+		rigid.MovePosition(iTween.PointOnPath(openingPlayerPath, value));
 		// Looks at the rigidbody's current position, which MovePosition only updates on the next
 		// physics step.
-		cam.transform.LookAt(rigit.transform.position);
+		cam.transform.LookAt(rigid.transform.position);
 
 		currentOpening.updateOpening(value);
 	}
@@ -519,7 +518,7 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 	}
 	#endregion
 	
-	public void DEBUG_FoceMovePlayer(float distance)
+	public void DEBUG_ForceMovePlayer(float distance)
 	{
 		currentPlayerHuman.GetRigidbody().velocity = Vector3.up * distance;
 		StartGiveup();

@@ -38,9 +38,9 @@ public class PlayerParamItem : PlayerParamGUI
 	{
 		thumbnail.sprite = info.Locked ? info.LockedSprite : info.Sprite;
 		nameText.text = info.Name;
-		paramLights[0].SetLight(info.Param1);
-		paramLights[1].SetLight(info.Param2);
-		paramLights[2].SetLight(info.Param3);
+		paramLights[0].SetLight(info.SpeedLevel);
+		paramLights[1].SetLight(info.HandlingLevel);
+		paramLights[2].SetLight(info.RidingLevel);
 	}
 
 	public void StartFlash()

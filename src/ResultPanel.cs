@@ -110,9 +110,9 @@ public class ResultPanel : GUIPanel
         // directions.
         pauseRequestCount = 0;
 
-        StartCoroutine(coroutineButtonUnlockLator());
+        StartCoroutine(coroutineButtonUnlockLater());
 
-        initSubPanls();
+        initSubPanels();
 
         initMovieGift();
         initFreeGift();
@@ -128,7 +128,7 @@ public class ResultPanel : GUIPanel
         StartCoroutine(startResultDirection());
     }
 
-    private IEnumerator coroutineButtonUnlockLator()
+    private IEnumerator coroutineButtonUnlockLater()
     {
         yield return new WaitForSeconds(1.0f);
         lockAllButtons = false;
@@ -241,8 +241,8 @@ public class ResultPanel : GUIPanel
 
         // Truncated to int, so the text can lag the true value by under a point until the final
         // flush.
-        float positron = (float)lovePointStartPoint + (lovePointAddPoint * rawT);
-        lovePointText.SetNumber((int)(positron));
+        float currentPoint = lovePointStartPoint + (lovePointAddPoint * rawT);
+        lovePointText.SetNumber((int)currentPoint);
     }
 
     private void StopLovePointAnim()
@@ -271,7 +271,7 @@ public class ResultPanel : GUIPanel
         lovePointList.Clear();
     }
 
-    private void initSubPanls()
+    private void initSubPanels()
     {
         foreach (var p in subPanels)
         {
@@ -441,10 +441,10 @@ public class ResultPanel : GUIPanel
 
         // A draw costs 1000 points; below that the text shows the shortfall. Example: 650 points
         // shows 350 remaining.
-        bool isInte = lp >= 1000;
-        gatyaButton.interactable = isInte;
+        bool canDraw = lp >= 1000;
+        gatyaButton.interactable = canDraw;
 
-        if (isInte)
+        if (canDraw)
         {
             gatyaText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_SR_GIFT);
         }

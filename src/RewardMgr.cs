@@ -8,7 +8,7 @@ public class RewardMgr : ManagerBase<RewardMgr>
 	#region 定数
 	private const int FreeGiftPoint = 200;
 	//リザルト画面で動画にて獲得可能 高確率
-	private const float MoveGiftPercent = 0.40f;
+	private const float MovieGiftPercent = 0.40f;
 	private const int MovieGiftPoint = 200;
 	public const int GatyaCost = 1000;
 	#endregion
@@ -118,13 +118,13 @@ public class RewardMgr : ManagerBase<RewardMgr>
 	//確率で動画報酬ボタンを表示する
 	private void setMovieGiftButtonVisible()
 	{
-		var bFlag = false;
+		var isVisible = false;
 		if (SingletonMonoBehaviour<AdMgr>.Instance.CanShowRewardMovie())
 		{
-			bFlag = UnityEngine.Random.Range(0f, 1f) <= MoveGiftPercent;
+			isVisible = UnityEngine.Random.Range(0f, 1f) <= MovieGiftPercent;
 
 		}
-		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().SetVisibleMovieGiftButton(bFlag);
+		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().SetVisibleMovieGiftButton(isVisible);
 
 	}
 	//動画報酬表示
@@ -164,8 +164,8 @@ public class RewardMgr : ManagerBase<RewardMgr>
 		//スタート時の距離とプレイ終了時の距離との比較
 		var currentPathedDistanceSum = SingletonMonoBehaviour<ScoreMgr>.Instance.PathedDistanceSum;
 
-		int startGarekiNum = SingletonMonoBehaviour<GarekiMgr>.Instance.GetCalcGarekiDisableNm(GameStartPathedDistanceSum);
-		int currentGarekiNum = SingletonMonoBehaviour<GarekiMgr>.Instance.GetCalcGarekiDisableNm(currentPathedDistanceSum);
+		int startGarekiNum = SingletonMonoBehaviour<GarekiMgr>.Instance.GetCalcGarekiDisableNum(GameStartPathedDistanceSum);
+		int currentGarekiNum = SingletonMonoBehaviour<GarekiMgr>.Instance.GetCalcGarekiDisableNum(currentPathedDistanceSum);
 
 		var resultDirections = new List<ResultDirectionType>();
 		UnityEngine.Debug.Log("check ResultDirection");
