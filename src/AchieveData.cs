@@ -157,9 +157,7 @@ public class AchieveData
     /// Throws for a type that has no row in the table.
     /// </summary>
     List<AchieveUnlockData> getAchieveDataLine( AchieveType type){
-        List<AchieveUnlockData> dataLine = achieveDataDic[type];
-
-        return dataLine;
+        return achieveDataDic[type];
     }
 
     /// <summary>

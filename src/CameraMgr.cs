@@ -118,14 +118,14 @@ public class CameraMgr : ManagerBase<CameraMgr>
         switch (cameraType)
         {
             case PlayerCameraType.Normal:
-                currentCamera = Instantiate(PlayerCameraNormal, tra.position, tra.rotation) as GameObject;
+                currentCamera = Instantiate(PlayerCameraNormal, tra.position, tra.rotation);
                 break;
             case PlayerCameraType.Oculus:
                 // The Oculus rig is built once and reused across retries, since deleteCamera does
                 // not destroy it; later spawns only move it.
                 if (currentCamera == null)
                 {
-                    currentCamera = Instantiate(PlayerCameraOculus, tra.position, tra.rotation) as GameObject;
+                    currentCamera = Instantiate(PlayerCameraOculus, tra.position, tra.rotation);
                     CenterAnchor = currentCamera.transform.FindChild("Pivot/OVRCameraRig/TrackingSpace/CenterEyeAnchor").gameObject;
                     OculusCameraPivot = currentCamera.transform.FindChild("Pivot").gameObject;
                     OculusCameraPivot.transform.localPosition = PivotPositionBase;

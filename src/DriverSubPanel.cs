@@ -281,9 +281,9 @@ public class DriverSubPanel : SubPanelBase
 
     private void DeleteAllBikeItem()
     {
-        // The index never advances, so this runs until childCount reaches zero; it relies on
-        // RemoveItem destroying immediately so childCount shrinks each pass.
-        for(int i=0; i<bikeLayoutGroup.transform.childCount; i--, i++)
+        // Runs until childCount reaches zero; it relies on RemoveItem destroying immediately so
+        // childCount shrinks each pass.
+        while (bikeLayoutGroup.transform.childCount > 0)
         {
             DeleteBikeItem(0);
         }
@@ -448,7 +448,7 @@ public class DriverSubPanel : SubPanelBase
     private void DeleteAllDriverItem()
     {
         // Like DeleteAllBikeItem, loops until the layout group has no children.
-        for (int i = 0; i < driverLayoutGroup.transform.childCount; i--, i++)
+        while (driverLayoutGroup.transform.childCount > 0)
         {
             DeleteDriverItem(0);
         }

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Player : MonoBehaviour {
 	private const float DriftStartableSpeed = 4f;
-	private const float DriftSmokeEmitionRateMax = 80f;
-	private const float DriftSmokeEmittionRateAdd = 50f;
-	private const float DriftSmokeEmittionRateSub = 80f;
+	private const float DriftSmokeEmissionRateMax = 80f;
+	private const float DriftSmokeEmissionRateAdd = 50f;
+	private const float DriftSmokeEmissionRateSub = 80f;
 	private const float DriftingPedalPosX = 0.3f;
 	private const float DriftEndSlipLerpTime = 2.2f;
 	private const float DriftEndStabilizeTime = 1f;
@@ -536,13 +536,13 @@ public class Player : MonoBehaviour {
 
 	protected void updateDriftRearWheelSmoke() {
 		if (rearWheelSlipSmoke) {
-			float emitionRate = rearWheelSlipSmoke.emissionRate;
+			float emissionRate = rearWheelSlipSmoke.emissionRate;
 
 			// Smoke builds at 50 per second while drifting and drains at 80 per second otherwise,
 			// clamped to the range 0 to 80.
-			emitionRate += isDrifting ? Time.deltaTime * DriftSmokeEmittionRateAdd : - Time.deltaTime * DriftSmokeEmitionRateMax;
+			emissionRate += isDrifting ? Time.deltaTime * DriftSmokeEmissionRateAdd : - Time.deltaTime * DriftSmokeEmissionRateSub;
 
-			rearWheelSlipSmoke.emissionRate = Mathf.Clamp(emitionRate, 0, DriftSmokeEmitionRateMax);
+			rearWheelSlipSmoke.emissionRate = Mathf.Clamp(emissionRate, 0, DriftSmokeEmissionRateMax);
 		}
 	}
 

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Tracks the rider's hand joints to the bike and measures distances from explosion launches.
+/// </summary>
 public class PlayerHuman : MonoBehaviour {
-	/// <summary>
-	/// Tracks the rider's hand joints to the bike and measures distances from explosion launches.
-	/// </summary>
 	private const float BombJumpAllowDistance = 4f;
 	private const float BombJumpAllowTime = 1.7f;
 	private const float jumpAllowDistance = 1f;

@@ -266,8 +266,8 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 
 		Vector3 startPos = getPlayerSpawnPos();
 
-		bikeParent = Instantiate(bikePrefab, startPos, PlayerSpawnPos.rotation) as GameObject;
-		humanParent = Instantiate(humanPrefab, startPos, PlayerSpawnPos.rotation) as GameObject;
+		bikeParent = Instantiate(bikePrefab, startPos, PlayerSpawnPos.rotation);
+		humanParent = Instantiate(humanPrefab, startPos, PlayerSpawnPos.rotation);
 
 		PlayerParam bikeParam = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetPlayerParam(spawnBikePrefabIndex);
 		HumanParam humanParam = SingletonMonoBehaviour<PlayerParamMgr>.Instance.GetHumanParam(spawnHumanPrefabIndex);
@@ -326,8 +326,7 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 			// distance, so the check area leans ahead.
 			playerPos = t.position + (playerForwardPos ? currentPlayer.GetRigidbody().transform.forward * distance * 0.25f : Vector3.zero);
 		}
-		Vector3 targetPos = pos;
-		Vector3 a = playerPos - targetPos;
+		Vector3 a = playerPos - pos;
 		// Only x and z count, so height does not matter; squares are compared to avoid a square
 		// root.
 		float length = a.x * a.x + a.z * a.z;

@@ -63,7 +63,7 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 	{
 		var grid = CSVReader.SplitCsvGrid(csvString);
 
-		var aList = new List<List<string>>();
+		var lines = new List<List<string>>();
 		//余分な行を飛ばす 一行目
 		for (int y = 1; y < grid.GetUpperBound(1); y++)
 		{
@@ -76,10 +76,10 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 			}
 
 			//リストに追加
-			aList.Add(rowData);
+			lines.Add(rowData);
 
 		}
-		return aList;
+		return lines;
 
 	}
 	#endregion
@@ -136,19 +136,19 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 	{
 
 		#region 最大・最小値を取得
-		playerSpeedLD.min = playerParamList.Min(sim => sim.speedLevelData);
-		playerSpeedLD.max = playerParamList.Max(sim => sim.speedLevelData);
-		playerHandlingLD.min = playerParamList.Min(sim => sim.handlingLevelData);
-		playerHandlingLD.max = playerParamList.Max(sim => sim.handlingLevelData);
-		playerRidingLD.min = playerParamList.Min(sim => sim.ridingLevelData);
-		playerRidingLD.max = playerParamList.Max(sim => sim.ridingLevelData);
+		playerSpeedLD.min = playerParamList.Min(param => param.speedLevelData);
+		playerSpeedLD.max = playerParamList.Max(param => param.speedLevelData);
+		playerHandlingLD.min = playerParamList.Min(param => param.handlingLevelData);
+		playerHandlingLD.max = playerParamList.Max(param => param.handlingLevelData);
+		playerRidingLD.min = playerParamList.Min(param => param.ridingLevelData);
+		playerRidingLD.max = playerParamList.Max(param => param.ridingLevelData);
 
-		humanSpeedLD.min = humanParamList.Min(sim => sim.speedLevelData);
-		humanSpeedLD.max = humanParamList.Max(sim => sim.speedLevelData);
-		humanHandlingLD.min = humanParamList.Min(sim => sim.handlingLevelData);
-		humanHandlingLD.max = humanParamList.Max(sim => sim.handlingLevelData);
-		humanRidingLD.min = humanParamList.Min(sim => sim.ridingLevelData);
-		humanRidingLD.max = humanParamList.Max(sim => sim.ridingLevelData);
+		humanSpeedLD.min = humanParamList.Min(param => param.speedLevelData);
+		humanSpeedLD.max = humanParamList.Max(param => param.speedLevelData);
+		humanHandlingLD.min = humanParamList.Min(param => param.handlingLevelData);
+		humanHandlingLD.max = humanParamList.Max(param => param.handlingLevelData);
+		humanRidingLD.min = humanParamList.Min(param => param.ridingLevelData);
+		humanRidingLD.max = humanParamList.Max(param => param.ridingLevelData);
 		#endregion
 	}
 

@@ -14,7 +14,7 @@ public class PlayerSkidSpawner : MonoBehaviour {
 	public void StartSkid() {
 		// Skid is parented while drifting so it follows the wheel, then detached in EndSkid so it
 		// stays in the world. EndSkid expects StartSkid to have run first.
-		currentSkid = Instantiate (trailPrefab, transform.position, transform.rotation) as PlayerSkid;
+		currentSkid = Instantiate (trailPrefab, transform.position, transform.rotation);
 
 		currentSkid.transform.parent = transform;
 

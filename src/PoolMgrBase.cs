@@ -66,7 +66,7 @@ where T : ManagerBase<T> {
 			// or the result is null.
 			pooledObj = PoolManager.Pools[POOL_NAME].Spawn(pooledPrefab.transform).GetComponent<PooledClass>();
 		} else {
-			pooledObj = Instantiate(pooledPrefab) as PooledClass;
+			pooledObj = Instantiate(pooledPrefab);
 		}
 		pooledObj.transform.position = pos;
 		pooledObj.transform.rotation = rot;

@@ -83,7 +83,7 @@ public class ResultDirectionAchieve : ResultDirectionBase
 			Destroy( currentAchieveText.gameObject );
 			currentAchieveText = null;
 		}
-		AchieveText achieveText = Instantiate( achieveTextPrefab ) as AchieveText;
+		AchieveText achieveText = Instantiate( achieveTextPrefab );
 		achieveText.GetComponent<RectTransform>().SetParent( achievePos.transform, false );
 		achieveText.transform.localScale = Vector3.one;
 		achieveText.transform.localPosition = Vector3.zero;

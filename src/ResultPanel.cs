@@ -230,7 +230,7 @@ public class ResultPanel : GUIPanel
             // Two particles per step; each is listed so it can be destroyed later.
             for (int i = 0; i < 2; i++)
             {
-                var item = GameObject.Instantiate(lovePointPrefab) as ResultLovePointAnimItem;
+                var item = GameObject.Instantiate(lovePointPrefab);
                 var r = item.GetComponent<RectTransform>();
                 r.SetParent(lovePointAnimParent);
                 item.transform.localPosition = Vector3.zero;
@@ -400,8 +400,7 @@ public class ResultPanel : GUIPanel
         if (ticks > 0)
         {
             string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_FREE_GIFT_REMAIN);
-            string tempStr = string.Format(baseStr, minute.ToString("00"), sec.ToString("00"));
-            freeGiftText.text = tempStr;
+            freeGiftText.text = string.Format(baseStr, minute.ToString("00"), sec.ToString("00"));
         }
         else
         {
@@ -452,8 +451,7 @@ public class ResultPanel : GUIPanel
         {
             int remain = 1000 - lp;
             string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_SR_GIFT_REMAIN);
-            string tempStr = string.Format(baseStr, remain);
-            gatyaText.text = tempStr;
+            gatyaText.text = string.Format(baseStr, remain);
         }
     }
         

@@ -103,7 +103,7 @@ public class SaveMgr : ManagerBase<SaveMgr>
 
 	public bool LoadMuteBGM()
 	{
-		return settingSave.Load(MuteBGMKey, MuteBGMDefaultValue) == 1 ? true : false;
+		return settingSave.Load(MuteBGMKey, MuteBGMDefaultValue) == 1;
 	}
 	#endregion
 
@@ -116,7 +116,7 @@ public class SaveMgr : ManagerBase<SaveMgr>
 
 	public bool LoadMuteSE()
 	{
-		return settingSave.Load(MuteSEKey, MuteSEDefaultValue) == 1 ? true : false;
+		return settingSave.Load(MuteSEKey, MuteSEDefaultValue) == 1;
 	}
 	#endregion
 
@@ -270,7 +270,7 @@ public class SaveMgr : ManagerBase<SaveMgr>
 
 	public bool LoadEveryplayAutoRecord()
 	{
-		return settingSave.Load(EveryplayAutoRecordKey, EveryplayAutoRecordDefaultValue) == 1 ? true : false;
+		return settingSave.Load(EveryplayAutoRecordKey, EveryplayAutoRecordDefaultValue) == 1;
 	}
 	#endregion
 
