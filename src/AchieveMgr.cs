@@ -82,7 +82,7 @@ public class AchieveMgr: ManagerBase <AchieveMgr>
         unlockedAchieve += 1;
         // Counts unlocks reported in this session, not ones loaded from save. From the 15th
         // onward, the bike unlock is called again on every further unlock.
-        if (unlockedAchieve >= 15) {
+        if (unlockedAchieve >= PlayerMgr.QueryChanDroneUnLockAchieveNum) {
             SingletonMonoBehaviour<PlayerMgr>.Instance.SetQueryBikeUnLock ();
         }
     }

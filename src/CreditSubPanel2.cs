@@ -22,9 +22,8 @@ public class CreditSubPanel2 : SubPanelBase
     /* ============= imperfectly press call back =========*/
     public void CloseSelf()
     {
-        // Index 2 is this credits page and 0 the main option page.
-        this.parentPanel.CloseSubPanel(2);
-        this.parentPanel.OpenSubPanel(0);
+        this.parentPanel.CloseSubPanel((int)OptionSubPanel.OptionSubPanelEnum.Credit);
+        this.parentPanel.OpenSubPanel((int)OptionSubPanel.OptionSubPanelEnum.Main);
         this.OnClickSound();
     }
 }

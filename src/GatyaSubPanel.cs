@@ -54,9 +54,8 @@ public class GatyaSubPanel : SubPanelBase
 
 	public void EndDirection()
 	{
-		// Swaps ResultPanel sub panel 1 for sub panel 0.
-		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().CloseSubPanel(1);
-		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().OpenSubPanel(0);
+		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().CloseSubPanel((int)ResultSubPanelEnum.Gatya);
+		SingletonMonoBehaviour<GUIManagerEx>.Instance.GetPanel<ResultPanel>().OpenSubPanel((int)ResultSubPanelEnum.Main);
 	}
 
 	//================================================================

@@ -84,16 +84,15 @@ public class OptionMainSubPanel : SubPanelBase
 
     public void OnPressSerialIDButton()
     {
-        // Sub panel 0 is this main page, 1 the serial ID page and 2 the credits page.
-        this.parentPanel.CloseSubPanel(0);
-        this.parentPanel.OpenSubPanel(1);
+        this.parentPanel.CloseSubPanel((int)OptionSubPanel.OptionSubPanelEnum.Main);
+        this.parentPanel.OpenSubPanel((int)OptionSubPanel.OptionSubPanelEnum.SerialID);
         this.OnClickSound();
     }
 
     public void OnPressCreditButton()
     {
-        this.parentPanel.CloseSubPanel(0);
-        this.parentPanel.OpenSubPanel(2);
+        this.parentPanel.CloseSubPanel((int)OptionSubPanel.OptionSubPanelEnum.Main);
+        this.parentPanel.OpenSubPanel((int)OptionSubPanel.OptionSubPanelEnum.Credit);
         this.OnClickSound();
     }
 

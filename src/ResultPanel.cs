@@ -278,8 +278,8 @@ public class ResultPanel : GUIPanel
             p.OnOpenParentPanel();
         }
 
-        // Index 0 is the main sub panel, opened after every sub panel has been reset.
-        OpenSubPanel(0);
+        // The main sub panel opens after every sub panel has been reset.
+        OpenSubPanel((int)ResultSubPanelEnum.Main);
     }
 
 
@@ -440,7 +440,7 @@ public class ResultPanel : GUIPanel
 
         // A draw costs 1000 points; below that the text shows the shortfall. Example: 650 points
         // shows 350 remaining.
-        bool canDraw = lp >= 1000;
+        bool canDraw = lp >= RewardMgr.GatyaCost;
         gatyaButton.interactable = canDraw;
 
         if (canDraw)
@@ -449,7 +449,7 @@ public class ResultPanel : GUIPanel
         }
         else
         {
-            int remain = 1000 - lp;
+            int remain = RewardMgr.GatyaCost - lp;
             string baseStr = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(SOLLATRALocalize.LocalizeKey.RESULT_SR_GIFT_REMAIN);
             gatyaText.text = string.Format(baseStr, remain);
         }

@@ -71,7 +71,7 @@ public class TitlePanel : GUIPanel
 		if( SingletonMonoBehaviour<EveryPlayMgr>.Instance.WillRecord )
 		{
 			SingletonMonoBehaviour<EveryPlayMgr>.Instance.StartRecording();
-			yield return new WaitForSeconds( 0.5f );
+			yield return new WaitForSeconds( EveryPlayMgr.GameStartRemainTime );
 		}
 		SingletonMonoBehaviour<GameMgr>.Instance.OnInitGame();
 	}
