@@ -76,25 +76,25 @@ public class InputMgr : ManagerBase<InputMgr>
 		SetKey(InputKey.Left, Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow) || arrow.x < 0 );
 		SetKey(InputKey.Right, Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow) || arrow.x > 0) ;
 		SetKey(InputKey.Drift, Input.GetKey(KeyCode.Space));
-		// Up and Down are never set in UpdateKeysPC, so _arrow.y stays 0 here.
-		Vector2 _arrow = new Vector2();
+		// Up and Down are never set in UpdateKeysPC, so keyArrow.y stays 0 here.
+		Vector2 keyArrow = new Vector2();
 		if (GetKey(InputKey.Left))
 		{
-			_arrow.x--;
+			keyArrow.x--;
 		}
 		if (GetKey(InputKey.Right))
 		{
-			_arrow.x++;
+			keyArrow.x++;
 		}
 		if (GetKey(InputKey.Up))
 		{
-			_arrow.y++;
+			keyArrow.y++;
 		}
 		if (GetKey(InputKey.Down))
 		{
-			_arrow.y--;
+			keyArrow.y--;
 		}
-		SetArrow(_arrow);
+		SetArrow(keyArrow);
 		// Overwrites the value just built from keys with the raw axes, so GetArrow returns the
 		// axis input.
 		InputArrow = arrow;

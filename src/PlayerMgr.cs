@@ -326,10 +326,10 @@ public class PlayerMgr : ManagerBase<PlayerMgr> {
 			// distance, so the check area leans ahead.
 			playerPos = t.position + (playerForwardPos ? currentPlayer.GetRigidbody().transform.forward * distance * 0.25f : Vector3.zero);
 		}
-		Vector3 a = playerPos - pos;
+		Vector3 offset = playerPos - pos;
 		// Only x and z count, so height does not matter; squares are compared to avoid a square
 		// root.
-		float length = a.x * a.x + a.z * a.z;
+		float length = offset.x * offset.x + offset.z * offset.z;
 		return length <= distance * distance;
 	}
 

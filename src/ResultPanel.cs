@@ -169,8 +169,8 @@ public class ResultPanel : GUIPanel
 
     void SetGarekiRemain()
     {
-        float n = SingletonMonoBehaviour<GarekiMgr>.Instance.GetDistanceRemain();
-        garekiRemainText.SetNumber(n, 3);
+        float remain = SingletonMonoBehaviour<GarekiMgr>.Instance.GetDistanceRemain();
+        garekiRemainText.SetNumber(remain, 3);
     }
     void SetBestDistance()
     {
