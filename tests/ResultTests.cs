@@ -44,7 +44,6 @@ public class ResultTests : SceneTest
 		Start();
 	}
 
-	// Job 17
 	[Fact]
 	public void ResultsShowTheRunAndReturnGoesBackToTitle()
 	{
@@ -80,7 +79,6 @@ public class ResultTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 18
 	[Fact]
 	public void DirectionsFollowInTurnAndGrantEveryAchievement()
 	{
@@ -140,7 +138,6 @@ public class ResultTests : SceneTest
 		Assert.Equal(10000, Mgr<ScoreMgr>().GetBestScore());
 	}
 
-	// Job 19
 	[Fact]
 	public void LovePointsCountUpAndAnotherButtonStopsIt()
 	{
@@ -165,7 +162,6 @@ public class ResultTests : SceneTest
 		Assert.Equal(0, particles.childCount);
 	}
 
-	// Job 20
 	[Fact]
 	public void DueFreeGiftOpensThePrizeSceneAndGrants200OnClosing()
 	{
@@ -191,7 +187,6 @@ public class ResultTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 21
 	[Fact]
 	public void DrawPays1000AndUnlocksABikeOrRider()
 	{
@@ -224,7 +219,6 @@ public class ResultTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 22
 	[Fact]
 	public void ReviewPromptOnFifthPlayHoldsTheDirections()
 	{
@@ -278,7 +272,6 @@ public class ResultTests : SceneTest
 		Assert.False(shows(SaveMgr.ReviewState.Reviewed, 15));
 	}
 
-	// Job 23
 	[Fact]
 	public void ShareSendsTheDistanceAndScreenshotAndTheRecording()
 	{
@@ -296,7 +289,6 @@ public class ResultTests : SceneTest
 		Assert.Contains(log, m => m.StartsWith("Everyplay: share the last recording"));
 	}
 
-	// Job 24
 	[Fact]
 	public void MovieGiftAnswersNoRewardWithAdsOff()
 	{

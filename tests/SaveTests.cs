@@ -26,7 +26,7 @@ public class SaveTests : SceneTest
 		Do("wait 1");
 	}
 
-	// Job 27: the values saved by the title, a run and the results, back at the title, then a restart.
+	// The values saved by the title, a run and the results, back at the title, then a restart.
 	[Fact]
 	public void EveryValueSurvivesARestartAfterLeavingTheResults()
 	{
@@ -49,7 +49,7 @@ public class SaveTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 25: counts summed or kept at their maximum by the table, unlocks reported to Steam, counts saved at the run's end.
+	// Counts summed or kept at their maximum by the table, unlocks reported to Steam, counts saved at the run's end.
 	[Fact]
 	public void AchievementsCountUnlockReportAndSaveAtRunEnd()
 	{
@@ -72,7 +72,7 @@ public class SaveTests : SceneTest
 
 	static bool SteamworksAchieved(string name) => Steamworks.SteamUserStats.GetAchievement(name, out bool a) && a;
 
-	// Jobs 25 and 26: the 15th unlock brings the slot-10 bike, the statue the slot-10 rider; both saved at once.
+	// The 15th unlock brings the slot-10 bike, the statue the slot-10 rider; both saved at once.
 	[Fact]
 	public void FifteenUnlocksUnlockTheHiddenBikeAndTheStatueTheHiddenRider()
 	{

@@ -25,7 +25,6 @@ public class TitleTests : SceneTest
 	static int[] Lights(Component c) => c.GetComponentsInChildren<ParamRedLight>(true).Select(Lit).ToArray();
 	static PlayerMgr Players => Mgr<PlayerMgr>();
 
-	// Job 1
 	[Fact]
 	public void StartEntersTitleWithTitlePanelOpen()
 	{
@@ -41,7 +40,6 @@ public class TitleTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 2
 	[Fact]
 	public void TapOrReturnStartsARunRecordingWhenAutoRecordIsOn()
 	{
@@ -58,7 +56,6 @@ public class TitleTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 3
 	[Fact]
 	public void PickerShowsLevelsSetsTheDecideButtonAndTheChoiceIsSavedOnLeavingTheTitle()
 	{
@@ -101,7 +98,7 @@ public class TitleTests : SceneTest
 		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
-	// Jobs 3 and 26: the billing answers unpaid unless the store says the product is paid.
+	// The billing answers unpaid unless the store says the product is paid.
 	[Fact]
 	public void BuyingALockedItemUnlocksItOnlyWhenPaid()
 	{
@@ -131,7 +128,6 @@ public class TitleTests : SceneTest
 		finally { PurchaseManagerPQ.prices.Remove("bike02"); }
 	}
 
-	// Jobs 4 and 28
 	[Fact]
 	public void OptionsMuteAndLanguageApplyAtOnceAndAreRestored()
 	{
@@ -171,7 +167,7 @@ public class TitleTests : SceneTest
 		Assert.True(music.isPlaying && music.clip.name == "BGM_Title" && music.transform.Find("EternalBGM").GetComponent<AudioSource>().isPlaying);
 	}
 
-	// Jobs 5 and 29: the web server stand-in as its own process, reached through http_proxy.
+	// The web server stand-in as its own process, reached through http_proxy.
 	[Fact]
 	public void SerialCodeAndWebSettingAskTheWebServer()
 	{
@@ -243,7 +239,6 @@ public class TitleTests : SceneTest
 		Start();
 	}
 
-	// Job 6
 	[Fact]
 	public void EveryplayPanelTogglesAutoRecordWhichIsSaved()
 	{
@@ -263,7 +258,6 @@ public class TitleTests : SceneTest
 		Assert.False(Mgr<EveryPlayMgr>().AutoRecord);
 	}
 
-	// Job 7
 	[Fact]
 	public void AchievementsButtonShowsSocialUIAndQuitQuits()
 	{
@@ -273,7 +267,6 @@ public class TitleTests : SceneTest
 		Assert.True(Host.QuitRequested);
 	}
 
-	// Job 31
 	[Fact]
 	public void DebugPanelTools()
 	{
@@ -294,7 +287,7 @@ public class TitleTests : SceneTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 31: a tester's build draws the reset of Steam's stats and achievements, and only it.
+	// A tester's build draws the reset of Steam's stats and achievements, and only it.
 	[Fact]
 	public void TestersBuildResetsSteamsAchievementsFromItsGuiButton()
 	{
