@@ -25,6 +25,8 @@ public class Player : MonoBehaviour {
 
 	private const float HitSoundInterval = 0.4f;
 
+	private const float groundCheckMargin = 0.1f;
+
 	private const float jumpAllowPosY = 0.5f;
 	private const float jumpAllowDistance = 1f;
 
@@ -588,8 +590,7 @@ public class Player : MonoBehaviour {
 		// Result is cached per Time.time, so repeated calls within one physics step share a single
 		// overlap query.
 		if (lastIsGroundCheckTime != Time.time) {
-			// Probe radius is the wheel radius plus boostStartDelay (0.1) as a margin.
-			var hits = Physics.OverlapSphere(RearWheel.transform.position, RearWheel.radius + boostStartDelay, WheelLayerMask);
+			var hits = Physics.OverlapSphere(RearWheel.transform.position, RearWheel.radius + groundCheckMargin, WheelLayerMask);
 			lastIsGroundCheckResult = hits.Length > 0;
 			lastIsGroundCheckTime = Time.time;
 		}
@@ -756,13 +757,12 @@ public class Player : MonoBehaviour {
 		float groundTopPosY = SingletonMonoBehaviour<StageMgr>.Instance.GetGroundTopPosY();
 
 		bool isGround = isGrounded();
-		bool isJumpPosY = true;
 		// Airborne only counts when the bike is at least jumpAllowPosY above the stage ground.
 		// Small hops are ignored.
 		float diffHeight = GetComponent<Rigidbody> ().transform.position.y - groundTopPosY;
 		bool distanceCheck = diffHeight >= jumpAllowPosY;
 
-		if (!isGround && isJumpPosY && distanceCheck) {
+		if (!isGround && distanceCheck) {
 			// ジャンプ開始
 			if (!isCurrentJump) {
 				isCurrentJump = true;
